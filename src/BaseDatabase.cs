@@ -1,0 +1,5 @@
+/// <summary>
+/// Base of the game's database services.
+/// </summary>
+public abstract class BaseDatabase {
+}
