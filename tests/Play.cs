@@ -36,12 +36,16 @@ public abstract class Play
 		foreach (var command in commands) Host.Execute(command, output);
 	}
 
-	/// <summary>Boots and loads a scene straight away, as its first load from the menu would.</summary>
+	/// <summary>Boots and loads a scene straight away, as its first load from the menu would, and runs
+	/// the frame in which its scripts start.</summary>
 	protected void Open(string scene)
 	{
 		Host.Boot();
-		if (scene == "GameMenu") return;
-		SceneManager.LoadScene(scene);
+		if (scene != "GameMenu")
+		{
+			SceneManager.LoadScene(scene);
+			EngineHost.Frame();
+		}
 		EngineHost.Frame();
 	}
 

@@ -105,7 +105,7 @@ namespace UnityEngine
 		static string Root()
 		{
 			string root = Environment.GetEnvironmentVariable("GAME_DATA_PATH");
-			return string.IsNullOrEmpty(root) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "PandaGame") : root;
+			return string.IsNullOrEmpty(root) ? Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "RhythmGame") : root;
 		}
 		static string Folder(string path) { Directory.CreateDirectory(path); return path; }
 	}

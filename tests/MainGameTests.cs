@@ -1,0 +1,85 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class MainGameTests : Play
+{
+	MainGameController Game { get { return Find<MainGameController>(); } }
+
+	void Die()
+	{
+		for (int frame = 0; frame < 30 * 60 && !Named("Restart").activeInHierarchy; frame++) EngineHost.Frame();
+		Assert.True(Named("Restart").activeInHierarchy);
+	}
+
+	[Fact]
+	public void PerfectPunchRaisesScoreAndComboAndFiveMissesFail()
+	{
+		Open("MainGame");
+		Punch(() => Digits("Combo", 4) == "1", 6);
+		Assert.Equal("8", Digits("Score", 6));
+		Assert.False(Named("FailurePanel").activeSelf);
+
+		EngineHost.RunSeconds(12);
+		Assert.True(Named("FailurePanel").activeSelf);
+		Assert.Equal(new[] { "8", "1" }, new[] { "ResultScore0", "ResultCombo0" }.Select(SpriteOf));
+		Assert.Equal("DiedEvaluate0", SpriteOf("FailAppraise"));
+		Assert.Equal(8, PlayerPrefs.GetInt("score"));
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void HeldSkillNoteCountsItsComboAndThePandaReturnsToIdle()
+	{
+		Open("MainGame");
+		var avatar = Find<AvatarController>();
+		bool sawSkill = false;
+		Punch(() => (sawSkill |= avatar.isSkillStart) && !avatar.isSkillStart, 20);
+		Assert.True(sawSkill);
+		Assert.Equal("13", Digits("Combo", 4));
+		Assert.True(avatar.playerIdle.activeSelf);
+		Assert.False(avatar.playerSkill.activeSelf);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ReviveResumesOneWaveBackRestartStartsAfreshAndBackLoadsTheMenu()
+	{
+		Open("MainGame");
+		Die();
+		int wave = Find<MusicSynthController>().GetTargetWaveIndex();
+		Do("click Revive", "wait 3.1");
+		Assert.False(Named("FailurePanel").activeSelf);
+		Assert.True(Game.GetMusicPlaying());
+		Assert.Equal(wave - 3, Find<MusicSynthController>().GetTargetWaveIndex());
+
+		Die();
+		Assert.False(Named("Revive").GetComponent<UnityEngine.UI.Button>().interactable);
+		Do("click Restart", "wait 1");
+		Assert.Equal("", Digits("Score", 6) == "0" ? "" : Digits("Score", 6));
+		Do("wait 3");
+		Assert.Equal(1, Find<MusicSynthController>().GetTargetWaveIndex());
+		Assert.Equal("Shooting01", Find<MapController>().GetMusicName());
+		Assert.Equal("1", SpriteOf("Level0"));
+
+		Die();
+		Do("click Back", "wait 1");
+		Assert.Equal("GameMenu", Scene);
+		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ClearedLevelShowsItsScreenAndATapStartsTheNextOne()
+	{
+		Open("MainGame");
+		Assert.False(Named("FailurePanel").activeSelf);
+		Punch(() => Named("FailurePanel").activeSelf, 40);
+		Assert.True(Named("TapScreenToContinue").activeInHierarchy);
+		Assert.Equal("2", SpriteOf("Level0"));
+		Do("click FailurePanel", "wait 4");
+		Assert.Equal("MaoZiWen", Find<MapController>().GetMusicName());
+		Assert.True(Game.GetMusicPlaying());
+		Assert.True(PlayerPrefs.GetInt("score") > 0);
+		Assert.Empty(EngineHost.Errors);
+	}
+}
