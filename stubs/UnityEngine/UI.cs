@@ -68,7 +68,8 @@ namespace UnityEngine.UI
 
 	public class ToggleGroup : Behaviour { }
 
-	/// <summary>Setting isOn to a new value calls onValueChanged; turning one on in a group turns the others off first.</summary>
+	/// <summary>Setting isOn to a new value calls onValueChanged. A group keeps one on: turning one on turns
+	/// the others off first, and the last one on stays on.</summary>
 	public class Toggle : Selectable
 	{
 		public class ToggleEvent : UnityEvent<bool> { }
@@ -83,9 +84,13 @@ namespace UnityEngine.UI
 			{
 				if (on == value) return;
 				on = value;
-				if (value && group != null)
-					foreach (var other in EngineHost.Live().SelectMany(g => g.components.OfType<Toggle>()).Where(t => t.group == group && t != this && t.on).ToList()) other.isOn = false;
-				onValueChanged.Invoke(value);
+				if (group != null && gameObject.activeInHierarchy)
+				{
+					var others = EngineHost.Live().SelectMany(g => g.components.OfType<Toggle>()).Where(t => t.group == group && t != this && t.on).ToList();
+					if (value) foreach (var other in others) other.isOn = false;
+					else if (others.Count == 0) on = true;
+				}
+				onValueChanged.Invoke(on);
 			}
 		}
 	}
