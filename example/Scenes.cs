@@ -92,6 +92,12 @@ public static class Scenes
 
 	static GameObject Prefab(GameObject go) { return EngineHost.Prefab(go); }
 
+	/// <summary>Every public field of type T gets a placeholder named after the field.</summary>
+	static void Fill<T>(object target, Func<string, T> make)
+	{
+		foreach (var field in target.GetType().GetFields().Where(f => f.FieldType == typeof(T))) field.SetValue(target, make(field.Name));
+	}
+
 	static GameObject Pose(string name, GameObject parent, RuntimeAnimatorController controller, bool active = true)
 	{
 		var pose = Obj(name, parent, active);
@@ -149,12 +155,7 @@ public static class Scenes
 		expression.playerIdleMaterial = avatar.playerIdle.GetComponentInChildren<MeshRenderer>();
 		expression.playerHitLeftMaterial = avatar.playerHitLeft.transform.Find("Face").GetComponent<MeshRenderer>();
 		expression.playerHitRightMaterial = avatar.playerHitRight.transform.Find("Face").GetComponent<MeshRenderer>();
-		expression.normal = Tex("normal");
-		expression.surprised = Tex("surprised");
-		expression.Embarrassed = Tex("Embarrassed");
-		expression.Laugh = Tex("Laugh");
-		expression.blush = Tex("blush");
-		expression.Grin = Tex("Grin");
+		Fill(expression, Tex);
 
 		var ui = root.AddComponent<UIController>();
 		var hud = Obj("HUD", canvas);
@@ -201,8 +202,7 @@ public static class Scenes
 		stool.AddComponent<AudioSource>();
 		stool.AddComponent<BurstDestroySelf>().beatsAudioClip = Sound("beatsAudioClip");
 		game.ParticleStool = Prefab(stool);
-		foreach (var field in typeof(GameController).GetFields().Where(f => f.FieldType == typeof(AudioClip)))
-			field.SetValue(game, Sound(field.Name));
+		Fill(game, name => Sound(name));
 		game.DigitalHintSoundClip = Enumerable.Range(1, 5).Select(i => Sound("DigitalHint" + i, 0.3f)).ToArray();
 		game.PromptHitTexture = Enumerable.Range(0, 5).Select(i => Tex("PromptHit" + i)).ToArray();
 		var prompt = Obj("PromptAnimationEffec01");

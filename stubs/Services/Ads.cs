@@ -30,14 +30,15 @@ namespace GoogleMobileAds.Api
 		public double Amount { get; set; }
 	}
 
-	public class InterstitialAd
+	/// <summary>What both kinds of ad share: a load that succeeds at once unless a test made it fail,
+	/// and a show that takes the loaded ad.</summary>
+	public abstract class LoadableAd
 	{
 		bool loaded;
 		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
 		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
-		public InterstitialAd(string adUnitId) { }
 
-		public void LoadAd(AdRequest request)
+		protected void Load()
 		{
 			string failure = MobileAds.TakeFailure();
 			loaded = failure == null;
@@ -45,43 +46,43 @@ namespace GoogleMobileAds.Api
 			else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = failure });
 		}
 		public bool IsLoaded() { return loaded; }
-		public void Show()
+		protected bool Open()
 		{
-			if (!loaded) return;
+			if (!loaded) return false;
 			loaded = false;
 			OnAdOpening?.Invoke(this, EventArgs.Empty);
-			OnAdClosed?.Invoke(this, EventArgs.Empty);
+			return true;
 		}
+		protected void Close() { OnAdClosed?.Invoke(this, EventArgs.Empty); }
 		public void Destroy() { loaded = false; }
 	}
 
-	public class RewardBasedVideoAd
+	public class InterstitialAd : LoadableAd
+	{
+		public InterstitialAd(string adUnitId) { }
+		public void LoadAd(AdRequest request) { Load(); }
+		public void Show() { if (Open()) Close(); }
+	}
+
+	public class RewardBasedVideoAd : LoadableAd
 	{
 		internal static RewardBasedVideoAd instance;
-		bool loaded;
 		string unit;
 		public static RewardBasedVideoAd Instance { get { return instance ?? (instance = new RewardBasedVideoAd()); } }
-		public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdStarted, OnAdClosed, OnAdLeavingApplication;
-		public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+		public event EventHandler<EventArgs> OnAdStarted;
 		public event EventHandler<Reward> OnAdRewarded;
 
 		public void LoadAd(AdRequest request, string adUnitId)
 		{
 			unit = adUnitId;
-			string failure = MobileAds.TakeFailure();
-			loaded = failure == null;
-			if (loaded) OnAdLoaded?.Invoke(this, EventArgs.Empty);
-			else OnAdFailedToLoad?.Invoke(this, new AdFailedToLoadEventArgs { Message = failure });
+			Load();
 		}
-		public bool IsLoaded() { return loaded; }
 		public void Show()
 		{
-			if (!loaded) return;
-			loaded = false;
-			OnAdOpening?.Invoke(this, EventArgs.Empty);
+			if (!Open()) return;
 			OnAdStarted?.Invoke(this, EventArgs.Empty);
 			OnAdRewarded?.Invoke(this, new Reward { Type = unit, Amount = 1 });
-			OnAdClosed?.Invoke(this, EventArgs.Empty);
+			Close();
 		}
 	}
 }
