@@ -35,18 +35,43 @@ public class MusicEngineTests : Play
 		File.WriteAllBytes(Path.Combine(folder, "TestChart.wav"), wav.ToArray());
 	}
 
+	static MusicSynthController Music()
+	{
+		MusicSynthController music = null;
+		EngineHost.Build(() =>
+		{
+			new GameObject("MapController") { tag = "MapController" }.AddComponent<MapController>();
+			music = new GameObject("MusicSynthController") { tag = "MusicSynthController" }.AddComponent<MusicSynthController>();
+		});
+		return music;
+	}
+
+	[Fact]
+	public void EverySongOfTheConfigsPlaysItsLastBarAndEnds()
+	{
+		var music = Music();
+		foreach (BaseConfig config in new BaseConfig[] { new MenuLevelConfig(), new DelayNoviceLevelConfig(), new NoviceLevelConfig(), new LevelConfig() })
+		{
+			config.InitConfig();
+			for (int level = 1; level <= config.GetLevelCount(); level++)
+			{
+				var listener = new Listener { music = music };
+				music.gameController = listener;
+				music.StartPlay(config.GetLevelDataWitchLevel(level));
+				int bars = music.GetMapcontroller().getCurrentStage().bars.Count;
+				EngineHost.RunSeconds(bars * 4 * music.GetBeatTime());
+				Assert.Contains(listener.heard, h => h.StartsWith("half " + (bars - 1) + ".7="));
+				Assert.Equal("end", listener.heard.Last());
+			}
+		}
+		Assert.Empty(EngineHost.Errors);
+	}
+
 	[Fact]
 	public void ReportsBeatsBarsAndTheEndOnTheChartsTimingAndRewindsThreeBars()
 	{
 		WriteChart();
-		MusicSynthController music = null;
-		EngineHost.Build(() =>
-		{
-			var go = new GameObject("MusicSynthController") { tag = "MusicSynthController" };
-			var map = new GameObject("MapController") { tag = "MapController" };
-			map.AddComponent<MapController>();
-			music = go.AddComponent<MusicSynthController>();
-		});
+		var music = Music();
 		var listener = new Listener { music = music };
 		music.gameController = listener;
 		music.StartPlay(new LevelData { SongName = "TestChart", SmName = "TestChart", Volume = 1 });
