@@ -35,8 +35,7 @@ public static class Host
 			var music = new GameObject("MusicSynthController") { tag = "MusicSynthController" };
 			var map = new GameObject("MapController") { tag = "MapController" };
 			map.transform.SetParent(music.transform);
-			map.AddComponent<AudioSource>();
-			map.AddComponent<MapController>();
+			map.AddComponent<MapController>()._nowPlaying = map.AddComponent<AudioSource>();
 			music.AddComponent<MusicSynthController>();
 			new GameObject("GoogleMobileAdsScript") { tag = "GoogleMobileAdsScript" }.AddComponent<GoogleMobileAdsScript>();
 		});

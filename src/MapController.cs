@@ -15,10 +15,6 @@ public class MapController : MonoBehaviour {
 
 	void Awake() {
 		DontDestroyOnLoad(this);
-		_nowPlaying = GetComponent<AudioSource>();
-		if (_nowPlaying == null) {
-			_nowPlaying = gameObject.AddComponent<AudioSource>();
-		}
 	}
 
 	/// <summary>

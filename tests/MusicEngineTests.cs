@@ -40,7 +40,8 @@ public class MusicEngineTests : Play
 		MusicSynthController music = null;
 		EngineHost.Build(() =>
 		{
-			new GameObject("MapController") { tag = "MapController" }.AddComponent<MapController>();
+			var map = new GameObject("MapController") { tag = "MapController" };
+			map.AddComponent<MapController>()._nowPlaying = map.AddComponent<AudioSource>();
 			music = new GameObject("MusicSynthController") { tag = "MusicSynthController" }.AddComponent<MusicSynthController>();
 		});
 		return music;

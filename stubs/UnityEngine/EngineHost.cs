@@ -83,25 +83,27 @@ namespace UnityEngine
 			now += FrameTime;
 			frame++;
 			foreach (var c in Running()) if (c is AudioSource) c.Tick(FrameTime);
-			foreach (var c in Running()) if (!c.started && c.awake) { c.started = true; Send(c, "Start"); }
+			foreach (var c in Running()) if (!c.started && c.awake && Runs(c)) { c.started = true; Send(c, "Start"); }
 			while (fixedNow + FixedStep <= now + 1e-9)
 			{
 				fixedNow += FixedStep;
-				foreach (var c in Running()) if (c.started) Send(c, "FixedUpdate");
+				foreach (var c in Running()) if (c.started && Runs(c)) Send(c, "FixedUpdate");
 			}
-			foreach (var c in Running()) if (c.started) Send(c, "Update");
+			foreach (var c in Running()) if (c.started && Runs(c)) Send(c, "Update");
 			foreach (var call in calls.ToList())
 				if (call.at <= now + 1e-9 && calls.Remove(call) && !call.owner.destroyed) Send(call.owner, call.name);
 			foreach (var r in routines.ToList())
 				if (routines.Contains(r) && r.frame < frame && !r.owner.destroyed && Safe(r.ready)) Step(r);
-			foreach (var c in Running()) if (!(c is AudioSource)) c.Tick(FrameTime);
+			foreach (var c in Running()) if (!(c is AudioSource) && Runs(c)) c.Tick(FrameTime);
 			foreach (var d in doomed.ToList())
 				if (d.Value <= now + 1e-9) { doomed.Remove(d); DestroyNow(d.Key); }
 			down.Clear(); up.Clear();
 			if (pendingScene != null) LoadPending();
 		}
 
-		static List<Component> Running() { return components.Where(c => !c.destroyed && c.owner.activeInHierarchy).ToList(); }
+		/// <summary>What is active now; a pass checks again before each call, since scripts switch objects on and off.</summary>
+		static List<Component> Running() { return components.Where(Runs).ToList(); }
+		static bool Runs(Component c) { return !c.destroyed && c.owner.activeInHierarchy; }
 
 		internal static void Register(GameObject go) { objects.Add(go); }
 		internal static void RegisterComponent(Component c) { if (!c.owner.prefab) components.Add(c); }
