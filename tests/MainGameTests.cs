@@ -29,6 +29,38 @@ public class MainGameTests : Play
 	}
 
 	[Fact]
+	public void EscapePausesResumeCountsDownAndMenuLeaves()
+	{
+		Open("MainGame");
+		Do("wait 2", "press Escape", "release Escape");
+		Assert.False(Game.GetMusicPlaying());
+		Do("click Resume", "wait 1");
+		Assert.Equal("2", TextOf("CountDown"));
+		Assert.False(Game.GetMusicPlaying());
+		Do("wait 2");
+		Assert.True(Game.GetMusicPlaying());
+		Do("press Escape", "release Escape", "click Menu", "wait 0.1");
+		Assert.Equal("GameMenu", Scene);
+	}
+
+	[Fact]
+	public void KeysPunchAndTheSwapSettingMakesAThePressAndHoldButton()
+	{
+		Open("MainGame");
+		var avatar = Find<AvatarController>();
+		Do("press J", "release J");
+		Assert.True(avatar.playerHitLeft.activeSelf);
+		Assert.False(avatar.isSkillStart);
+
+		SettingConfig.SetABKey(false);
+		Do("wait 1", "press J");
+		Assert.True(avatar.isSkillStart);
+		Do("release J", "wait 2", "press F", "release F");
+		Assert.False(avatar.isSkillStart);
+		Assert.True(avatar.playerHitLeft.activeSelf);
+	}
+
+	[Fact]
 	public void HeldSkillNoteCountsItsComboAndThePandaReturnsToIdle()
 	{
 		Open("MainGame");
@@ -46,18 +78,22 @@ public class MainGameTests : Play
 	public void ReviveResumesOneWaveBackRestartStartsAfreshAndBackLoadsTheMenu()
 	{
 		Open("MainGame");
+		Punch(() => Digits("Combo", 4) == "1", 6);
 		Die();
+		Assert.Equal("DiedEvaluate0", SpriteOf("FailAppraise"));
 		int wave = Find<MusicSynthController>().GetTargetWaveIndex();
 		Do("click Revive", "wait 3.1");
 		Assert.False(Named("FailurePanel").activeSelf);
 		Assert.True(Game.GetMusicPlaying());
 		Assert.Equal(wave - 3, Find<MusicSynthController>().GetTargetWaveIndex());
+		for (int frame = 0; frame < 600 && Game.noteList.Count == 0; frame++) EngineHost.Frame();
+		Assert.InRange(Game.noteList[0].NotewavIndex, wave - 1, wave);
 
 		Die();
+		Assert.Equal("NewRecord", SpriteOf("FailAppraise"));
 		Assert.False(Named("Revive").GetComponent<UnityEngine.UI.Button>().interactable);
-		Do("click Restart", "wait 1");
-		Assert.Equal("", Digits("Score", 6) == "0" ? "" : Digits("Score", 6));
-		Do("wait 3");
+		Do("click Restart", "wait 4");
+		Assert.Equal("0", Digits("Score", 6));
 		Assert.Equal(1, Find<MusicSynthController>().GetTargetWaveIndex());
 		Assert.Equal("Shooting01", Find<MapController>().GetMusicName());
 		Assert.Equal("1", SpriteOf("Level0"));

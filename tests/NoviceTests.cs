@@ -43,6 +43,19 @@ public class NoviceTests : Play
 	}
 
 	[Fact]
+	public void ReplayShowsThePassedTutorialAgainOnce()
+	{
+		PlayerPrefs.SetString("isPassNoviceEvaluate2", "true");
+		Open("Game_Novice");
+		Do("wait 1");
+		Assert.False(Named("DialoguePanel").activeInHierarchy);
+		Do("click Replay", "wait 1");
+		Assert.Equal("Hi, let’s do some preparation first!", TextOf("Dialogue"));
+		Assert.True(Named("DialoguePanel").activeInHierarchy);
+		Assert.Equal("false", PlayerPrefs.GetString("isAgainNovice"));
+	}
+
+	[Fact]
 	public void SkipLoadsTheMainGame()
 	{
 		Open("Game_Novice");

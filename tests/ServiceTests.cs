@@ -23,6 +23,13 @@ public class ServiceTests : Play
 		Assert.Equal("1234", row.Find("Text_Score").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Equal(Social.localUser.userName, row.Find("Text_Name").GetComponent<UnityEngine.UI.Text>().text);
 		Assert.Single(EngineHost.Live(), g => g.name == "ScoreItem(Clone)");
+
+		GameSocialManager.SignOut();
+		Assert.False(GameSocialManager.Authenticated());
+		GameSocialManager.PostScore(5000);
+		GameSocialManager.Authenticating(null);
+		Do("click Weekly");
+		Assert.Equal("1234", me.Find("Text_Score").GetComponent<UnityEngine.UI.Text>().text);
 	}
 
 	[Fact]
