@@ -38,7 +38,6 @@ namespace UnityEngine.SocialPlatforms
 		string userID { get; }
 		long value { get; }
 		int rank { get; }
-		DateTime date { get; }
 	}
 
 	public interface ILeaderboard

@@ -81,7 +81,7 @@ namespace UnityEngine
 		public static float realtimeSinceStartup { get { return (float)EngineHost.now; } }
 	}
 
-	public enum KeyCode { None = 0, Escape = 27, A = 97, B = 98, F = 102, J = 106 }
+	public enum KeyCode { Escape = 27, F = 102, J = 106 }
 
 	public static class Input
 	{

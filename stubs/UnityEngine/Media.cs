@@ -160,7 +160,6 @@ namespace UnityEngine
 		[NonSerialized] AnimationClip playing;
 		[NonSerialized] float elapsed;
 
-		public bool isPlaying { get { return playing != null; } }
 		public bool Play() { return clip != null && Play(clip.name); }
 		public bool Play(string animation)
 		{
@@ -208,8 +207,7 @@ namespace UnityEngine
 
 	public class Sprite : Object
 	{
-		public Texture2D texture { get; private set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { texture = texture, name = texture.name }; }
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) { return new Sprite { name = texture.name }; }
 	}
 
 	public class Renderer : Component
@@ -236,8 +234,7 @@ namespace UnityEngine
 		public ForceOverLifetimeModule forceOverLifetime { get; } = new ForceOverLifetimeModule();
 		public MainModule main { get; } = new MainModule();
 		public VelocityOverLifetimeModule velocityOverLifetime { get; } = new VelocityOverLifetimeModule();
-		public bool isPlaying { get; private set; }
-		public void Play() { isPlaying = true; }
+		public void Play() { }
 	}
 
 	/// <summary>Only compiles: the game calls it on Android alone, which this platform is not.</summary>

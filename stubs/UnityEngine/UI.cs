@@ -20,7 +20,6 @@ namespace UnityEngine.Events
 	{
 		readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
 		public void AddListener(UnityAction<T0> call) { listeners.Add(call); }
-		public void RemoveAllListeners() { listeners.Clear(); }
 		public void Invoke(T0 arg0) { foreach (var l in listeners.ToList()) l(arg0); }
 	}
 }
@@ -31,7 +30,7 @@ namespace UnityEngine.EventSystems
 
 	public class BaseEventData { }
 
-	public enum EventTriggerType { PointerEnter = 0, PointerExit = 1, PointerDown = 2, PointerUp = 3, PointerClick = 4 }
+	public enum EventTriggerType { PointerClick = 4 }
 
 	public class EventTrigger : MonoBehaviour
 	{
@@ -99,7 +98,6 @@ namespace UnityEngine.UI
 	{
 		public class SliderEvent : UnityEvent<float> { }
 		public SliderEvent onValueChanged = new SliderEvent();
-		public float minValue = 0, maxValue = 1;
 		float current;
 
 		public float value
@@ -107,7 +105,7 @@ namespace UnityEngine.UI
 			get { return current; }
 			set
 			{
-				float v = Mathf.Clamp(value, minValue, maxValue);
+				float v = Mathf.Clamp(value, 0, 1);
 				if (v == current) return;
 				current = v;
 				onValueChanged.Invoke(v);
