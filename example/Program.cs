@@ -55,16 +55,20 @@ public static class Host
 			switch (words[0])
 			{
 				case "wait": EngineHost.RunSeconds(float.Parse(words[1], CultureInfo.InvariantCulture)); break;
-				case "press": Key(words[1], true); EngineHost.Frame(); break;
-				case "release": Key(words[1], false); EngineHost.Frame(); break;
+				case "press": Key(words[1], true, output); EngineHost.Frame(); break;
+				case "release": Key(words[1], false, output); EngineHost.Frame(); break;
 				case "click": Click(string.Join(" ", words.Skip(1)), output); EngineHost.Frame(); break;
 				case "slide": Slide(words[1], float.Parse(words[2], CultureInfo.InvariantCulture), output); EngineHost.Frame(); break;
 				case "show": Show(output); break;
 				case "quit": return false;
-				default: output.WriteLine("commands: wait S, press K, release K, click NAME, slide NAME V, show, quit"); break;
+				default: throw new FormatException();
 			}
 		}
-		catch (Exception e) when (!(e is IndexOutOfRangeException || e is FormatException))
+		catch (Exception e) when (e is IndexOutOfRangeException || e is FormatException || e is ArgumentException)
+		{
+			output.WriteLine("commands: wait S, press K (F, J, Escape, A, B), release K, click NAME, slide NAME V, show, quit");
+		}
+		catch (Exception e)
 		{
 			EngineHost.Errors.Add(e);
 			Debug.LogError(e.ToString());
@@ -73,11 +77,12 @@ public static class Host
 	}
 
 	/// <summary>A and B do what their ETC button events do; other keys go to Input.</summary>
-	static void Key(string key, bool down)
+	static void Key(string key, bool down, TextWriter output)
 	{
 		if (key == "A" || key == "B")
 		{
-			var buttons = Components<ButtonManager>().First();
+			var buttons = Components<ButtonManager>().FirstOrDefault();
+			if (buttons == null) { output.WriteLine("no A and B buttons in this scene"); return; }
 			(key == "A" ? buttons.mPlayBtnA : buttons.mPlayBtnB).isBtnPressing = down;
 			if (key == "A") { if (down) buttons.OnPlayBtnAPressed(); else buttons.OnPlayBtnAReleased(); }
 			else { if (down) buttons.OnPlayBtnBPressed(); else buttons.OnPlayBtnBReleased(); }

@@ -92,6 +92,7 @@ public class MainGameTests : Play
 		Die();
 		Assert.Equal("NewRecord", SpriteOf("FailAppraise"));
 		Assert.False(Named("Revive").GetComponent<UnityEngine.UI.Button>().interactable);
+		GoogleMobileAds.Api.MobileAds.FailNextLoad("no fill");
 		Do("click Restart", "wait 4");
 		Assert.Equal("0", Digits("Score", 6));
 		Assert.Equal(1, Find<MusicSynthController>().GetTargetWaveIndex());
@@ -101,6 +102,7 @@ public class MainGameTests : Play
 		Die();
 		Do("click Back", "wait 1");
 		Assert.Equal("GameMenu", Scene);
+		Assert.Contains("ShowAds 未加载完成", output.ToString());
 		Assert.Empty(EngineHost.Errors);
 	}
 
