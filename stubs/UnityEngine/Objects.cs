@@ -55,7 +55,6 @@ namespace UnityEngine
 		}
 
 		public Transform transform { get { return ownTransform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy { get { return active && (transform.parent == null || transform.parent.gameObject.activeInHierarchy); } }
 		public void SetActive(bool value) { EngineHost.SetActive(this, value); }
