@@ -57,7 +57,7 @@ namespace UnityEngine
 		{
 			building = true;
 			try { builder(); } finally { building = false; }
-			foreach (var c in components.ToList()) if (c.owner.activeInHierarchy && !c.owner.prefab) Wake(c);
+			foreach (var c in components.ToList()) if (IsLive(c)) Wake(c);
 		}
 
 		/// <summary>Takes a hierarchy out of the scene: it is never updated or found, only copied by Instantiate.</summary>

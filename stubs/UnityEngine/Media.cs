@@ -173,7 +173,6 @@ namespace UnityEngine
 		{
 			if (playing == null) return;
 			elapsed += dt;
-			if (playing.drive != null) playing.drive(gameObject, playing.loop ? elapsed / playing.length % 1 : Math.Min(elapsed / playing.length, 1));
 			if (elapsed >= playing.length && !playing.loop) playing = null;
 		}
 	}
