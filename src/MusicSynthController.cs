@@ -154,6 +154,10 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
                 if (null != List_CurWave && List_CurWave.Count <= 0)
                 {
                     MusicWaveIndex++;
+                    if (MusicWaveIndex >= thisStage.bars.Count)
+                    {
+                        return;
+                    }
                     List_CurWave = thisStage.bars[MusicWaveIndex];
                 }
 
@@ -185,20 +189,21 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
         int curBeatIndex = HalfBeatIndex / 2;
         int nBeatWaveValue = int.Parse(List_CurWave[curBeatIndex].NotesValue);
 
-        // The beat after beat 3 wraps to 0 within the same bar, so curNewBeatIndex stays in 0..3.
+        // The beat after beat 3 is beat 0 of the next bar, read from that bar; past the chart's
+        // end, or from an empty bar, its value is 0.
         int curNewBeatIndex = (curBeatIndex + 1) <= 3 ? (curBeatIndex + 1) : 0;
 
         //是否需要取出下一小节的值
         int nNewBeatWaveValue;
-        if (curNewBeatIndex <= 3)
+        if (curBeatIndex + 1 <= 3)
         {
             nNewBeatWaveValue = int.Parse(List_CurWave[curNewBeatIndex].NotesValue);
         }
         else
         {
             int curWaveIndex = MusicWaveIndex + 1;
-            List<Notes> nextWaveData = thisStage.bars[curWaveIndex];
-            if (curWaveIndex < thisStage.bars.Count)
+            List<Notes> nextWaveData = curWaveIndex < thisStage.bars.Count ? thisStage.bars[curWaveIndex] : null;
+            if (curWaveIndex < thisStage.bars.Count && nextWaveData.Count > 0)
             {
 
                 nNewBeatWaveValue = int.Parse(nextWaveData[curNewBeatIndex].NotesValue);
@@ -223,7 +228,7 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
             // Bars 1 and 2 are both announced at the first half-beat of bar 1.
             if (MusicWaveIndex == 1 && HalfBeatIndex == 0)
             {
-                gameController.OnMusicNextWave(thisStage.bars[MusicWaveIndex], thisStage.bars[MusicWaveIndex + 1]);
+                gameController.OnMusicNextWave(thisStage.bars[MusicWaveIndex], MusicWaveIndex + 1 < thisStage.bars.Count ? thisStage.bars[MusicWaveIndex + 1] : null);
             }
             // On half-beat 7 of every even bar, the next two bars are announced. For example, bar
             // 2 announces bars 3 and 4. A null entry means the chart ends before that bar.
