@@ -83,10 +83,10 @@ public class DataServicePlayer
 
     public void UpdateTotalScore(int totalScore)
     {
-        if (_player != null)
+        if (GetPlayer() != null)
         {
-            // The column is written only for a cached row. If _player was null, GetPlayer loads or
-            // creates the row and only the in-memory copy changes.
+            // GetPlayer loads or creates the row first, so the column is written even after
+            // DeletePlayer.
             string _sql = "update " + "PlayerBean" + " set totalScore = ? where Id = ?";
             _connection.Execute(_sql, totalScore, _player.id);
         }
@@ -95,7 +95,7 @@ public class DataServicePlayer
 
     public void UpdateExp(int exp)
     {
-        if(_player != null)
+        if(GetPlayer() != null)
         {
             string _sql = "update " + "PlayerBean" + " set exp = ? where Id = ?";
             _connection.Execute(_sql, exp, _player.id);
@@ -108,7 +108,7 @@ public class DataServicePlayer
     /// <param name="level"></param>
     public void UpdatePveLevel(int level)
     {
-        if (_player != null)
+        if (GetPlayer() != null)
         {
             string _sql = "update " + "PlayerBean" + " set level = ? where Id = ?";
             _connection.Execute(_sql, level, _player.id);
@@ -117,7 +117,7 @@ public class DataServicePlayer
     }
     public void UpdatePvpLevel(int level)
     {
-        if (_player != null)
+        if (GetPlayer() != null)
         {
             string _sql = "update " + "PlayerBean" + " set pvpLevel = ? where Id = ?";
             _connection.Execute(_sql, level, _player.id);
@@ -127,7 +127,7 @@ public class DataServicePlayer
 
     public void UpdateGender(int num)
     {
-        if(_player != null)
+        if(GetPlayer() != null)
         {
             string _sql = "update " + "PlayerBean" + " set gender = ? where Id = ?";
             _connection.Execute(_sql, num, _player.id);
@@ -137,7 +137,7 @@ public class DataServicePlayer
 
     public void UpdateAvatarStyle(string style)
     {
-        if(_player != null)
+        if(GetPlayer() != null)
         {
             string _sql = "update " + "PlayerBean" + " set style = ? where Id = ?";
             _connection.Execute(_sql, style, _player.id);
@@ -154,7 +154,7 @@ public class DataServicePlayer
         }
 
 
-        if (_player != null)
+        if (GetPlayer() != null)
         {
             string _sql = "update " + "PlayerBean" + " set gold = ? where Id = ?";
             _connection.Execute(_sql, gold, _player.id);

@@ -124,8 +124,8 @@ public  class GameSocialManager
             });
     }
     /// <summary>
-    /// Collects the ids of every listed score plus the local player, so one request fetches all
-    /// profiles. The player's id appears twice when they are in the top 100.
+    /// Collects the ids of every listed score plus the local player when they have a score, so one
+    /// request fetches all profiles. The player's id appears twice when they are in the top 100.
     /// </summary>
     public static void LoadUsers(ILeaderboard leaderboard, Action<IScore[],IUserProfile[],IScore> ShowScoreAction)
     {
@@ -135,7 +135,10 @@ public  class GameSocialManager
             userIDs.Add(score.userID);
             
         }
-        userIDs.Add(leaderboard.localUserScore.userID);
+        if (leaderboard.localUserScore != null)
+        {
+            userIDs.Add(leaderboard.localUserScore.userID);
+        }
         foreach (var str in userIDs)
         {
             Debug.Log("userids    " + str);

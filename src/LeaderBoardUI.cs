@@ -94,12 +94,16 @@ public class LeaderBoardUI : MonoBehaviour {
     }
     /// <summary>
     /// The image stays hidden until the profile picture arrives. The coroutine runs on this panel,
-    /// so it stops if the panel is deactivated first.
+    /// so it stops if the panel is deactivated first; a row destroyed meanwhile gets no picture.
     /// </summary>
     IEnumerator SetImage(IUserProfile user,GameObject item)
     {
         item.transform.Find("Image").gameObject.SetActive(false);
         yield return new WaitUntil(()=> user.image != null);
+        if (item == null)
+        {
+            yield break;
+        }
         item.transform.Find("Image").gameObject.SetActive(true);
         // The sprite covers the whole texture and is centred on its pivot.
         var rent = new Rect(0, 0, user.image.width, user.image.height);
@@ -173,7 +177,7 @@ public class LeaderBoardUI : MonoBehaviour {
     /// </summary>
     public void ReceiveMyScore(IUserProfile[] users, IScore PlayerScore)
     {
-        var my = GetIUserProfile(users, PlayerScore.userID);
+        var my = PlayerScore != null ? GetIUserProfile(users, PlayerScore.userID) : null;
         if (my != null  && PlayerScore != null)
         {
             MyItem.transform.Find("Text_Ranking").gameObject.GetComponent<Text>().text = PlayerScore.rank.ToString();

@@ -30,6 +30,9 @@ public class ServiceTests : Play
 		GameSocialManager.Authenticating(null);
 		Do("click Weekly");
 		Assert.Equal("1234", me.Find("Text_Score").GetComponent<UnityEngine.UI.Text>().text);
+
+		Find<LeaderBoardUI>().ReceiveScoreData(new UnityEngine.SocialPlatforms.IScore[0], new UnityEngine.SocialPlatforms.IUserProfile[0], null);
+		Assert.False(Named("MyItem").activeSelf);
 	}
 
 	[Fact]
@@ -68,13 +71,20 @@ public class ServiceTests : Play
 		store.UpdateGold(-1);
 		store.UpdateTotalScore(321);
 
-		using (var file = new SQLite.SQLiteConnection(Path.Combine(Application.temporaryCachePath, "PlayerTable.db")))
-		{
-			var rows = file.Query<PlayerBean>("select * from PlayerBean");
-			Assert.Single(rows);
-			Assert.Equal(("panda", 50, 321), (rows[0].username, rows[0].gold, rows[0].totalScore));
-		}
+		var rows = Rows();
+		Assert.Single(rows);
+		Assert.Equal(("panda", 50, 321), (rows[0].username, rows[0].gold, rows[0].totalScore));
 		Assert.True(DataServicePlayer.IsPlayerLogin(store.GetPlayer()));
+
+		store.DeletePlayer();
+		store.UpdateTotalScore(77);
+		Assert.Equal(77, Rows().Single().totalScore);
+	}
+
+	static System.Collections.Generic.List<PlayerBean> Rows()
+	{
+		using (var file = new SQLite.SQLiteConnection(Path.Combine(Application.temporaryCachePath, "PlayerTable.db")))
+			return file.Query<PlayerBean>("select * from PlayerBean");
 	}
 
 	[Fact]
