@@ -140,7 +140,7 @@ public class ContinuousSkillsContorller : NoteControllerBase
             noteController.accurateBeatTime = accurateBeatTime + TotalOffsetTime;
             noteController.minAccutateBeatTime = 0.06f;
             noteController.minDeviationBeatTime = 0.1f;
-            noteController.accurateBtnReleasedTime = noteController.accurateBeatTime + beatData.ActionType * gameController.getCurrentPlayTime();
+            noteController.accurateBtnReleasedTime = noteController.accurateBeatTime + beatData.ActionType * oneBeatTime;
             noteController.deadlineTime = noteController.accurateBeatTime + noteController.minDeviationBeatTime;
             List_NoteControllers.Add(noteController);
             noteController.PopulateInitialValues(false);

@@ -845,7 +845,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 					continuity6ComobSuccessCount = 0;
 					if (this as NoviceGameController) ((NoviceGameController)this).CreateHintSpotOnOtherHit();
 				}
-				if (currentLongTapNote.isHit)
+				if (currentLongTapNote.isHit && !currentLongTapNote.SkillIsPerfectHit)
 				{
 					ComboqualifiedDownAndperfectUpCallBack();
 				}

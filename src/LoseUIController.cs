@@ -232,9 +232,11 @@ public class LoseUIController : MonoBehaviour {
     void ClickButtonResurgence() {
         ShowEvaluateUI(4);
         // Revive or return to menu happens later in RewardCloseCallBack, after the reward ad
-        // closes.
+        // closes; with no reward ad loaded any more, the menu opens at once.
         if (googleMobileAdsScript.RewardAdIsLoaded()) {
             googleMobileAdsScript.ShowRewardAd();
+        } else {
+            ReturnMenu();
         }
     }
     void ClickButtonBack() {

@@ -28,7 +28,7 @@ public class SkillController : MonoBehaviour
         // Waits until combo1 is 90% done, or leaves once the animator is out of the start states.
         while (CurrentAnimator.GetCurrentAnimatorStateInfo(0).IsName("6Combo_1") || CurrentAnimator.GetCurrentAnimatorStateInfo(0).IsName("normal"))
         {
-            if (CurrentAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 0.9f)
+            if (CurrentAnimator.GetCurrentAnimatorStateInfo(0).IsName("6Combo_1") && CurrentAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime >= 0.9f)
             {
                 break;
             }

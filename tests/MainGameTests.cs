@@ -65,9 +65,11 @@ public class MainGameTests : Play
 	{
 		Open("MainGame");
 		var avatar = Find<AvatarController>();
-		bool sawSkill = false;
-		Punch(() => (sawSkill |= avatar.isSkillStart) && !avatar.isSkillStart, 20);
+		var dodgingDog = Find<PeiJueController>().DuoShanDog;
+		bool sawSkill = false, dodged = false;
+		Punch(() => { dodged |= dodgingDog.activeSelf; return (sawSkill |= avatar.isSkillStart) && !avatar.isSkillStart; }, 20);
 		Assert.True(sawSkill);
+		Assert.False(dodged);
 		Assert.Equal("13", Digits("Combo", 4));
 		Assert.True(avatar.playerIdle.activeSelf);
 		Assert.False(avatar.playerSkill.activeSelf);
@@ -104,6 +106,18 @@ public class MainGameTests : Play
 		Assert.Equal("GameMenu", Scene);
 		Assert.Contains("ShowAds 未加载完成", output.ToString());
 		Assert.Empty(EngineHost.Errors);
+	}
+
+	[Fact]
+	public void ReviveWithTheRewardAdNoLongerLoadedReturnsToTheMenu()
+	{
+		Open("MainGame");
+		Die();
+		Assert.True(Named("Revive").GetComponent<UnityEngine.UI.Button>().interactable);
+		GoogleMobileAds.Api.MobileAds.FailNextLoad("no fill");
+		Find<GoogleMobileAdsScript>().RequestRewardBasedVideo();
+		Do("click Revive", "wait 1");
+		Assert.Equal("GameMenu", Scene);
 	}
 
 	[Fact]
