@@ -32,7 +32,8 @@ public class GoogleMobileAdsScript : MonoBehaviour
     public bool ShowInterstitialAds()
     {
 
-        // Returns false at once when nothing is loaded; the caller carries on without an ad.
+        // Returns false at once when nothing is loaded, and a new load starts; the caller carries
+        // on without an ad.
         if (interstitial.IsLoaded())
         {
             belvolor.LogSystem.LogManager.OnLog("ShowAds  记载完成 ");
@@ -42,6 +43,7 @@ public class GoogleMobileAdsScript : MonoBehaviour
         else
         {
             belvolor.LogSystem.LogManager.OnLog("ShowAds 未加载完成");
+            this.RequestInterstitial();
             return false;
         }
     }

@@ -27,6 +27,7 @@ public class MenuController : MonoBehaviour,IMusicBeatsListener {
     public Animator Idleani;
     private LevelData levelData;
     private GoogleMobileAdsScript googleMobileAdsScript;
+    private bool isBeginGame = false;
     // Use this for initialization
 
     private void Awake()
@@ -79,9 +80,9 @@ public class MenuController : MonoBehaviour,IMusicBeatsListener {
     }	
     void Update()
     {
-        // Escape is the Android back key. Application.Quit takes effect only later, so the log
-        // write after it still runs.
-        if(Input.GetKey(KeyCode.Escape))
+        // Escape is the Android back key, handled on the frame it goes down. Application.Quit
+        // takes effect only later, so the log write after it still runs.
+        if(Input.GetKeyDown(KeyCode.Escape))
         {
             releaseAndroidRes();
             Application.Quit();            
@@ -110,6 +111,12 @@ public class MenuController : MonoBehaviour,IMusicBeatsListener {
     }
     public  void BeginGame(BaseEventData eventData)
     {
+        // Only the first tap starts the game; later taps during the fade are ignored.
+        if (isBeginGame)
+        {
+            return;
+        }
+        isBeginGame = true;
         Debug.Log("BeginGame");
         // The counter is increased before it is sent, so the logged value includes this start.
         FirebaseAnalytics.LogEvent("start", new Parameter("startCount", (++FirebaseAnalyticsCount.GetInstance().Analytics_Start_Count).ToString()));

@@ -5,7 +5,7 @@ using System.Text;
 namespace belvolor.LogSystem
 {
     /// <summary>
-    /// Collects every message in memory; nothing reaches log.txt until WriteLogToFile runs.
+    /// Collects the messages to save in memory; nothing reaches log.txt until WriteLogToFile runs.
     /// </summary>
     public class LogManager
     {
@@ -38,7 +38,8 @@ namespace belvolor.LogSystem
         }
 
         /// <summary>
-        /// Each message goes to the Unity console and to the buffer, ending in CRLF.
+        /// Each message goes to the Unity console and, when savelog is true, to the buffer, ending in
+        /// CRLF.
         /// </summary>
         public static void OnLog(string msg, bool savelog =true )
         {
@@ -46,15 +47,19 @@ namespace belvolor.LogSystem
             {
                 InitLog();
                 Debug.Log(msg);
-                sb.Append(msg + "\r\n");
+                if (savelog)
+                {
+                    sb.Append(msg + "\r\n");
+                }
             }
         }
         //写日志文件 
         public static void WriteLogToFile()
         {
-            // The buffer already begins with the earlier file contents loaded by InitLog, so the
-            // whole log is written out.
-            FileStream fs = new FileStream(path, FileMode.OpenOrCreate);
+            // The buffer begins with the earlier file contents loaded by InitLog, also when nothing
+            // was logged this session, so the whole log replaces the file.
+            InitLog();
+            FileStream fs = new FileStream(path, FileMode.Create);
             StreamWriter sw = new StreamWriter(fs, Encoding.Default);
             sw.WriteLine(sb.ToString());
             sw.Flush();
@@ -68,7 +73,10 @@ namespace belvolor.LogSystem
             {
                 InitLog();
                 Debug.LogWarning(msg);
-                sb.Append(msg + "\r\n");
+                if (savelog)
+                {
+                    sb.Append(msg + "\r\n");
+                }
             }
         }
         public static void OnLogError(string msg, bool savelog = true)
@@ -77,7 +85,10 @@ namespace belvolor.LogSystem
             {
                 InitLog();
                 Debug.LogError(msg);
-                sb.Append(msg + "\r\n");
+                if (savelog)
+                {
+                    sb.Append(msg + "\r\n");
+                }
             }
         }
 
