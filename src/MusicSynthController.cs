@@ -203,7 +203,7 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
         {
             int curWaveIndex = MusicWaveIndex + 1;
             List<Notes> nextWaveData = curWaveIndex < thisStage.bars.Count ? thisStage.bars[curWaveIndex] : null;
-            if (curWaveIndex < thisStage.bars.Count && nextWaveData.Count > 0)
+            if (nextWaveData != null && nextWaveData.Count > 0)
             {
 
                 nNewBeatWaveValue = int.Parse(nextWaveData[curNewBeatIndex].NotesValue);
