@@ -138,8 +138,8 @@ public class ContinuousSkillsContorller : NoteControllerBase
             noteController.oneBeatTime = oneBeatTime;
             noteController.TotalflyingTime = beatData.FlyTime * oneBeatTime;
             noteController.accurateBeatTime = accurateBeatTime + TotalOffsetTime;
-            noteController.minAccutateBeatTime = 0.06f;
-            noteController.minDeviationBeatTime = 0.1f;
+            noteController.minAccutateBeatTime = GameController.PerfectPunchTime;
+            noteController.minDeviationBeatTime = GameController.NonePerfectPunchTime;
             noteController.accurateBtnReleasedTime = noteController.accurateBeatTime + beatData.ActionType * oneBeatTime;
             noteController.deadlineTime = noteController.accurateBeatTime + noteController.minDeviationBeatTime;
             List_NoteControllers.Add(noteController);
@@ -161,13 +161,13 @@ public class ContinuousSkillsContorller : NoteControllerBase
     }
 
     /// <summary>
-    /// Positions are chosen by the 1-based spawn index before it is incremented. The -18, 47
-    /// defaults are used only for an index outside 1 to 6.
+    /// Positions are chosen by the 1-based spawn index before it is incremented. The default punch
+    /// position is used only for an index outside 1 to 6.
     /// </summary>
     private void SetNoteAttackPos(NoteController noteController)
     {
-        float posX=-18;
-        float posY = 47;
+        float posX=DefaultPunchPosX;
+        float posY = DefaultPunchPosY;
         float posZ = DefaultPunchPosZ;
 
         switch (Int_CurCreatNoteCount)

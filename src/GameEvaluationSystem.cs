@@ -96,10 +96,10 @@ public class GameEvaluationSystem {
         //Miss = 0 Bad = 1 Perfect = 3;
         //普通音符
         //解算总分    
-        totalScore = 3 * normalNote + 30 * showNote + (normalNote + showNote - 1) + 300;
+        totalScore = CONFIG_PERFECT_BASICS_SCORE * normalNote + CONFIG_SHOWTIME_PERFECT_BASICS_SCORE * showNote + (normalNote + showNote - 1) + 300;
 
-        // The hard-coded 3 and 30 match the PERFECT constants. For example, 10 normal and 2 heavy
-        // notes give 30 + 60 + 11 + 300 = 401. An empty chart gives 299.
+        // For example, 10 normal and 2 heavy notes give 30 + 60 + 11 + 300 = 401. An empty chart
+        // gives 299.
         return totalScore;
     }
 

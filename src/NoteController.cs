@@ -15,7 +15,7 @@ public class NoteController : NoteControllerBase
     private Vector3 ThrowPosition; //起飞位置
     //FlyState: 0 idle, 1 throwed.  2 punched.  3 punched not accurately.
 
-    private float GravityY = 900f;
+    private float GravityY = DEFAULT_GRAVITY;
     private const float DEFAULT_GRAVITY = 900f;
     private const float WindVelocityX = 60f; //风速，要抵抗风速使音符保持直线飞行
     private const float WindVelocityZ = -50f;
@@ -30,9 +30,9 @@ public class NoteController : NoteControllerBase
     private const float noneAccuratePunchSpeedY = 60f;
     private const float noneAccuratePunchSpeedZ = 0f;
 
-    public float PunchPosX = -18;
-    public float PunchPosY = 47;
-    public float PunchPosZ = 8.2f;
+    public float PunchPosX = DefaultPunchPosX;
+    public float PunchPosY = DefaultPunchPosY;
+    public float PunchPosZ = DefaultPunchPosZ;
 
     //初速度 垂直方向+水平方向
     private float XInitSpeed;
@@ -69,7 +69,7 @@ public class NoteController : NoteControllerBase
 
 
         //默认的飞行启动点
-        ThrowPosition = new Vector3(12f, ThrowPosY, ThrowPosZ);
+        ThrowPosition = new Vector3(ThrowPosX, ThrowPosY, ThrowPosZ);
     }
 
 
@@ -90,15 +90,14 @@ public class NoteController : NoteControllerBase
 
         if (defaultPunchPosition)
         {
-            PunchPosX = -18;
-            PunchPosY = 47;
+            PunchPosX = DefaultPunchPosX;
+            PunchPosY = DefaultPunchPosY;
             PunchPosZ = DefaultPunchPosZ;
         }
 
 
 
-        // 12 is the throw x set in Awake.
-        float deltaX = PunchPosX - 12;
+        float deltaX = PunchPosX - ThrowPosX;
         float deltaZ = PunchPosZ - ThrowPosZ;
         // Time to the apex, solved so that y at TotalflyingTime equals PunchPosY; with equal throw
         // and punch heights it is exactly half the flight time.
@@ -320,8 +319,8 @@ public class NoteController : NoteControllerBase
     /// </summary>
     public override void Destroyself()
     {
-        PunchPosX = -18;
-        PunchPosY = 47;
+        PunchPosX = DefaultPunchPosX;
+        PunchPosY = DefaultPunchPosY;
         PunchPosZ = DefaultPunchPosZ;
 
         PoolMgr.Instance().ReturnNoteToPool(this);
