@@ -216,9 +216,7 @@ public class ContinuousSkillsContorller : NoteControllerBase
             gameController.InstanceHiteffect(note.transform.position + gameController.hitEffectoffset);
             if (_index==5&&note.GOType==4)
             {
-                Vector3 postition = new Vector3(note.gameObject.transform.position.x,note.gameObject.transform.position.y,note.gameObject.transform.position.z);
-                GameObject ParticleStoolInstance =
-                    GameObject.Instantiate(gameController.ParticleStool, postition, Quaternion.identity) as GameObject;
+                GameObject.Instantiate(gameController.ParticleStool, note.transform.position, Quaternion.identity);
                
                 PoolMgr.Instance().ReturnNoteToPool(note);
                 note.gameObject.SetActive(false);
@@ -275,7 +273,6 @@ public class ContinuousSkillsContorller : NoteControllerBase
                 yield return new WaitForSeconds(0.02f);
                 break;
             }
-            NoteController _Notec = List_NoteControllers[_StartIndex];
 
             
             if (_StartIndex > 0 &&_StartIndex < 5)

@@ -18,8 +18,7 @@ public class DataServicePlayer
         var databaseName = "PlayerTable.db";
         // The database file is placed in Unity's temporary cache folder.
         var filepath = string.Format("{0}/{1}", UnityEngine.Application.temporaryCachePath, databaseName);
-        var dbPath = filepath;
-        _connection = new SQLiteConnection(dbPath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
+        _connection = new SQLiteConnection(filepath, SQLiteOpenFlags.ReadWrite | SQLiteOpenFlags.Create);
         _connection.CreateTable<PlayerBean>();
         // GetPlayer inserts an empty row when the table is empty, so the table holds a row once
         // construction finishes.

@@ -1140,7 +1140,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 				CurrentAddlifeCount++;
 				if (CurrentLife < Maxlife)
 				{
-					CurrentLife = CurrentLife += 2;
+					CurrentLife += 2;
 
 					if (CurrentLife <= 0)
 					{
@@ -1157,11 +1157,11 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 
 		}else if (HitType == 2)
 		{
-			CurrentLife = CurrentLife -= 1;
+			CurrentLife -= 1;
             CurrentAddlifeCount = 0;
 		}else
 		{
-			CurrentLife = CurrentLife -= 2;
+			CurrentLife -= 2;
             CurrentAddlifeCount = 0;
 		}
 		if (CurrentLife >= Maxlife)

@@ -608,7 +608,7 @@ public class MainGameController : GameController
         {
             if (Yupaticle != null)
             {
-                Destroy(Yupaticle.gameObject); ;
+                Destroy(Yupaticle.gameObject);
             }
 
             return;

@@ -39,8 +39,7 @@ public class MenuController : MonoBehaviour,IMusicBeatsListener {
         var eventtrigger = g.GetComponentInChildren<UnityEngine.EventSystems.EventTrigger>();
         var ent = new UnityEngine.EventSystems.EventTrigger.Entry();
         ent.eventID = UnityEngine.EventSystems.EventTriggerType.PointerClick;
-        UnityAction<BaseEventData> call = new UnityAction<BaseEventData>(BeginGame);
-        ent.callback.AddListener(call);
+        ent.callback.AddListener(BeginGame);
         eventtrigger.triggers.Add(ent);
 
         // Requests a reward ad only when none is loaded yet.

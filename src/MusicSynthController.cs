@@ -59,11 +59,9 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
         GameObject go = GameObject.FindWithTag("GameController");
         if (null != go)
         {
-            Scene curScene = SceneManager.GetActiveScene();
-            string curName = curScene.name;
             // Only these three scene names bind a listener. Any other scene logs an error and
             // leaves gameController as it was.
-            switch (curName) {
+            switch (SceneManager.GetActiveScene().name) {
                 case "MainGame":
                     gameController = go.GetComponent<MainGameController>();
                     break;
@@ -317,7 +315,7 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
     {
         // The song clock is shifted by the map offset and by the delay from SetDelayTime. Update
         // ignores it until it is above 0.
-        return mapController.getSongTimer()+ GetMusicOffset()- TimeDelay; ;
+        return mapController.getSongTimer()+ GetMusicOffset()- TimeDelay;
         
 
     }
@@ -339,7 +337,7 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
         else
         {
             mapController._nowPlaying.time = mapController._nowPlaying.time - toTime;
-            MusicWaveIndex = MusicWaveIndex - (int)BackForWave;
+            MusicWaveIndex = MusicWaveIndex - BackForWave;
         }
         // The bar start clock is clamped at 0.
         SongPlayTime = (SongPlayTime - toTime) > 0 ? (SongPlayTime - toTime) : 0;

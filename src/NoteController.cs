@@ -251,8 +251,7 @@ public class NoteController : NoteControllerBase
             float posX = ThrowPosition.x + XInitSpeed * throwFlyTime + WindVelocityX * throwFlyTime * throwFlyTime / 2f;
             float posY = ThrowPosition.y + YInitSpeed * throwFlyTime - GravityY * throwFlyTime * throwFlyTime / 2f;
             float posZ = ThrowPosition.z + ZInitSpeed * throwFlyTime + WindVelocityZ * throwFlyTime * throwFlyTime / 2f;
-            var curPosition = new Vector3(posX, posY, posZ);
-            transform.position = curPosition;
+            transform.position = new Vector3(posX, posY, posZ);
             Shadow.position = new Vector3(transform.position.x, 0, transform.position.z);
             // Spin uses frame time, not the music clock.
             RealBody.Rotate(0, 0, RotateSpeed * Time.deltaTime);
@@ -267,8 +266,7 @@ public class NoteController : NoteControllerBase
             float posY = RealHitPosition.y + accuratePunchSpeedY * punchFlytime - GravityY * punchFlytime * punchFlytime / 2f;
             // With the z speed at 0, the note keeps the z it had when hit.
             float posZ = RealHitPosition.z + accuratePunchSpeedZ * Time.deltaTime;
-            var curPosition = new Vector3(posX, posY, posZ);
-            transform.position = curPosition;
+            transform.position = new Vector3(posX, posY, posZ);
             Shadow.position = new Vector3(transform.position.x, 0, transform.position.z);
             RealBody.Rotate(0, 0, RotateSpeedAfterPunch * Time.deltaTime);
         }
@@ -278,8 +276,7 @@ public class NoteController : NoteControllerBase
             float posX = RealHitPosition.x + noneAccuratePunchSpeedX * punchFlytime - WindVelocityX * punchFlytime * punchFlytime / 2f;
             float posY = RealHitPosition.y + noneAccuratePunchSpeedY * punchFlytime - GravityY * punchFlytime * punchFlytime / 2f;
             float posZ = RealHitPosition.z + noneAccuratePunchSpeedZ * Time.deltaTime;
-            var curPosition = new Vector3(posX, posY, posZ);
-            transform.position = curPosition;
+            transform.position = new Vector3(posX, posY, posZ);
             Shadow.position = new Vector3(transform.position.x, 0, transform.position.z);
             RealBody.Rotate(0, 0, RotateSpeedAfterPunch * Time.deltaTime);
         }
