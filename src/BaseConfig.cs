@@ -16,7 +16,7 @@ public class BaseConfig
     /// <summary>
     /// Throws KeyNotFoundException for an unknown level, including every level before InitConfig.
     /// </summary>
-    public LevelData GetLevelDataWitchLevel(int _Level)
+    public LevelData GetLevelDataWithLevel(int _Level)
     {
         return Config[_Level];
     }

@@ -77,12 +77,12 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 	int NeedinstanceCombonub;
 	int CurrentNoteObjIndex;
 	int MyCurrentComboNub;
-	int continuity6ComobSuccessCount = 0;
+	int continuity6ComboSuccessCount = 0;
 	protected EvaluationStruct evaluationStruct = new EvaluationStruct();
 	protected Dictionary<int, EvaluationStruct> evaluationStructs = new Dictionary<int, EvaluationStruct>();
 
 	ContinuousSkillsContorller currentLongTapNote;
-	List<AudioSource> _Auios;
+	List<AudioSource> _AudioSources;
 	protected bool isShowCountDown3 = true;
 	protected bool LongTaping = false;
 	protected int LongTapwavIndex = 0;
@@ -137,7 +137,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 		#endregion
 		Go_PauseGame = uIController.Continue_On;
 		hitEffectoffset = new Vector3(3f, 0f, 0f);
-		_Auios = new List<AudioSource>(GetComponents<AudioSource>());
+		_AudioSources = new List<AudioSource>(GetComponents<AudioSource>());
 		m_LastUpdateShowTime = Time.realtimeSinceStartup;
 		//打开全屏黑色ui
 		black.color = new Color(black.color.r, black.color.g, black.color.b, 1f);
@@ -151,7 +151,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 		SetbuttonABexchange();
 		if (Application.platform == RuntimePlatform.Android)
 		{
-			setAndrioObj();
+			setAndroidObj();
 		}
 		BlackAniTimer =  blackanim.runtimeAnimatorController.animationClips[0].length;
 	}
@@ -255,7 +255,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 		}
 	}
 
-	protected int GetToatalScore()
+	protected int GetTotalScore()
 	{
 		int score = 0;
 
@@ -269,7 +269,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 	public void SaveData()
 	{
 		int localSavedHighestScore = 0;
-		int newScore = GetToatalScore();
+		int newScore = GetTotalScore();
 
 		if (PlayerPrefs.HasKey("score"))
 		{
@@ -340,7 +340,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 		try
 		{
 			InitConfig();
-			LevelData current = config.GetLevelDataWitchLevel(Level);
+			LevelData current = config.GetLevelDataWithLevel(Level);
 			musicInterface.StartPlay(current);
 
 			ClearNoteList();
@@ -388,7 +388,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 		{
 			evaluationStructs[Level] = evaluationStruct;
 		}
-		uIController.UpdateScore(GetToatalScore());
+		uIController.UpdateScore(GetTotalScore());
 
 		if (evaluationStruct.COMBO >= 1)
 		{
@@ -464,8 +464,8 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 					case 7:
 						CancelInvoke("SetQuickOrReadyActiveself");
 						if(QuickOrReadyRender == null){
-							GameObject freakyobj = Instantiate(QuickOrReady, new Vector3(-24f, 76f, 7.5f), Quaternion.identity);
-							QuickOrReadyRender = freakyobj.GetComponent<SpriteRenderer>();
+							GameObject quickOrReadyObj = Instantiate(QuickOrReady, new Vector3(-24f, 76f, 7.5f), Quaternion.identity);
+							QuickOrReadyRender = quickOrReadyObj.GetComponent<SpriteRenderer>();
 						}else{
 							QuickOrReadyRender.gameObject.SetActive(true);
 						}
@@ -475,8 +475,8 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 					case 8:
 						CancelInvoke("SetQuickOrReadyActiveself");
 						if(QuickOrReadyRender == null){
-							GameObject freakyobj = Instantiate(QuickOrReady, new Vector3(-24f, 76f, 7.5f), Quaternion.identity);
-							QuickOrReadyRender = freakyobj.GetComponent<SpriteRenderer>();
+							GameObject quickOrReadyObj = Instantiate(QuickOrReady, new Vector3(-24f, 76f, 7.5f), Quaternion.identity);
+							QuickOrReadyRender = quickOrReadyObj.GetComponent<SpriteRenderer>();
 						}else{
 							QuickOrReadyRender.gameObject.SetActive(true);
 						}
@@ -508,7 +508,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 		if (curAs == null)
 		{
 			curAs = gameObject.AddComponent<AudioSource>();
-			_Auios.Add(curAs);
+			_AudioSources.Add(curAs);
 		}
 		string audioSoundName = string.Empty;
 		switch (audioName)
@@ -597,11 +597,11 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 
 	AudioSource GetCurFreeAudioSource()
 	{
-		for (int i = 0; i < _Auios.Count; i++)
+		for (int i = 0; i < _AudioSources.Count; i++)
 		{
-			if (!_Auios[i].isPlaying)
+			if (!_AudioSources[i].isPlaying)
 			{
-				return _Auios[i];
+				return _AudioSources[i];
 			}
 		}
 		return null;
@@ -665,7 +665,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 					{
 						ContinuousDownMissHitCallBack();
 					}
-					continuity6ComobSuccessCount = 0;
+					continuity6ComboSuccessCount = 0;
 					noteList.Remove (note);
 					currentLongTapNote = null;
 					LongTaping = false;
@@ -842,7 +842,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 				}
 				else
 				{
-					continuity6ComobSuccessCount = 0;
+					continuity6ComboSuccessCount = 0;
 					if (this as NoviceGameController) ((NoviceGameController)this).CreateHintSpotOnOtherHit();
 				}
 				if (currentLongTapNote.isHit && !currentLongTapNote.SkillIsPerfectHit)
@@ -854,7 +854,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 			else if (absDiff <= currentLongTapNote.minDeviationBeatTime)
 			{
 				Debug.Log("抬起操作命中合格时间区域");
-				continuity6ComobSuccessCount = 0;
+				continuity6ComboSuccessCount = 0;
 				if (realDeviation > 0)
 				{
 					Debug.Log("击中物体但是偏前");
@@ -871,7 +871,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 			}
 			else
 			{
-				continuity6ComobSuccessCount = 0;
+				continuity6ComboSuccessCount = 0;
 				avatarController.hit2 = false;
 				Debug.Log("抬起操作无效");
 				PlayAudio("miss");
@@ -1309,8 +1309,8 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 	}
 	void ComboperfectDownAndUpCallBack()
 	{
-		continuity6ComobSuccessCount++;
-		if (continuity6ComobSuccessCount >= 2)
+		continuity6ComboSuccessCount++;
+		if (continuity6ComboSuccessCount >= 2)
 		{
 			expressionController.SetExpression (5, 2);
 		}
@@ -1388,10 +1388,10 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 	AndroidJavaObject m_activity;
 	static int TIME_VIBRATE = 20;
 	public static string SOUNDPOOLNAME = "soundpoolname";
-	void setAndrioObj(){
+	void setAndroidObj(){
 		m_activity = new AndroidJavaObject("com.callavik.nativesoundpool.UnityAndroidPlugin");
 
-		_requestVibtatePermission ();
+		_requestVibratePermission ();
 	}
 	//振动
 	[DllImport("__Internal", EntryPoint = "_IPhoneshock")]
@@ -1402,7 +1402,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 		{
 			return;
 		}
-		if (!_requestVibtatePermission())
+		if (!_requestVibratePermission())
 		{
 			SettingConfig.SetVibrate(false);
 		}
@@ -1422,7 +1422,7 @@ public class GameController : GameControllerBase, IMusicBeatsListener, PlayBtnAc
 	}
 
 
-	bool _requestVibtatePermission()
+	bool _requestVibratePermission()
 	{
         if (Application.platform == RuntimePlatform.Android)
         {

@@ -74,7 +74,7 @@ public class GameEvaluationSystem {
     }
 
     //总分为 300分 + 阻碍音符得分 + PERFECT得分 + 额外分数 
-    public static int GetSongToatalScore(NoteData noteData) {
+    public static int GetSongTotalScore(NoteData noteData) {
         // Every NotesValue must parse as an int, or int.Parse throws. HeavyLeft and HeavyRight
         // count as heavy notes and everything else as normal.
         int showNote = 0;//阻碍音符个数

@@ -16,7 +16,7 @@ public  class GameSocialManager
     /// <summary>
     /// Every score post and load uses this leaderboard id.
     /// </summary>
-    public static string LEADER_BORAD_ID = "YOUR_LEADERBOARD_ID";
+    public static string LEADER_BOARD_ID = "YOUR_LEADERBOARD_ID";
 
     public static void Init()
     {
@@ -68,10 +68,10 @@ public  class GameSocialManager
         }
         Debug.Log("PostScore");
         // The outcome is only logged, and a failed post is not retried.
-        PlayGamesPlatform.Instance.ReportScore(scores, LEADER_BORAD_ID,
+        PlayGamesPlatform.Instance.ReportScore(scores, LEADER_BOARD_ID,
 (bool success) =>
 {
-    Debug.Log("post score : " + scores + "success   "+ success + "LEADER_BORAD_ID   " + LEADER_BORAD_ID  );
+    Debug.Log("post score : " + scores + "success   "+ success + "LEADER_BOARD_ID   " + LEADER_BOARD_ID  );
 });
     }
 
@@ -86,13 +86,13 @@ public  class GameSocialManager
             return;
         }
         ILeaderboard m_Leaderboard = PlayGamesPlatform.Instance.CreateLeaderboard();
-        m_Leaderboard.id = LEADER_BORAD_ID;
+        m_Leaderboard.id = LEADER_BOARD_ID;
         m_Leaderboard.userScope = UserScope.Global;
         m_Leaderboard.timeScope = timeScope;
         m_Leaderboard.range = new Range(1, 100);
         m_Leaderboard.LoadScores(
             ok => {
-                LogManager.OnLog("LoadScore leaderboard scores len" + m_Leaderboard.scores.Length + "LEADER_BORAD_ID   " + LEADER_BORAD_ID, true);
+                LogManager.OnLog("LoadScore leaderboard scores len" + m_Leaderboard.scores.Length + "LEADER_BOARD_ID   " + LEADER_BOARD_ID, true);
                 if (ok)
                 {
                     LoadUsers(m_Leaderboard, ShowScoreAction);
@@ -115,12 +115,12 @@ public  class GameSocialManager
         ILeaderboard m_Leaderboard = PlayGamesPlatform.Instance.CreateLeaderboard();
         string[] userIDs = new string[] { Social.localUser.id };
         Debug.Log("userid" + Social.localUser.id);
-        m_Leaderboard.id = LEADER_BORAD_ID;
+        m_Leaderboard.id = LEADER_BOARD_ID;
         // Only the local user's score is requested.
         m_Leaderboard.SetUserFilter(userIDs);
         m_Leaderboard.LoadScores(
             ok => {
-                LogManager.OnLog("GetMyScore scores len" + m_Leaderboard.maxRange + "LEADER_BORAD_ID   " + LEADER_BORAD_ID, true);
+                LogManager.OnLog("GetMyScore scores len" + m_Leaderboard.maxRange + "LEADER_BOARD_ID   " + LEADER_BOARD_ID, true);
             });
     }
     /// <summary>

@@ -109,7 +109,7 @@ public class LoseUIController : MonoBehaviour {
         UpdateCombo(_combo);
         // Starts loading the song for level _Leve while the result is shown. The tap-to-continue
         // switch waits for it through AssetLoadComplete.
-        gameController.LoadSingleAsset(gameController.config.GetLevelDataWitchLevel(_Leve).SongName, AssetLoadComplete);
+        gameController.LoadSingleAsset(gameController.config.GetLevelDataWithLevel(_Leve).SongName, AssetLoadComplete);
         //根据等级设置图片
         if (_Leve <= 1) {
         } else if (_Leve == 2) {

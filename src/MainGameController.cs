@@ -191,7 +191,7 @@ public class MainGameController : GameController
     private void DiedEvaluate()
     {
         FirebaseAnalytics.LogEvent("Dead", //评论统计
-           new Parameter("songName", config.GetLevelDataWitchLevel(Level).SmName),
+           new Parameter("songName", config.GetLevelDataWithLevel(Level).SmName),
            new Parameter("PlayTime", musicInterface.GetCurrentPlayTime()));
 
         ResultGameOver = FAILUREGAME;
@@ -209,7 +209,7 @@ public class MainGameController : GameController
 
 
         CreateEvaluateAndBG(ResultGameOver, true);
-        FailurePanel.ShowDiedEvaluateData(Level, GetToatalScore(), evaluationStruct.MAXCOMBO);
+        FailurePanel.ShowDiedEvaluateData(Level, GetTotalScore(), evaluationStruct.MAXCOMBO);
 
 
 
@@ -256,12 +256,12 @@ public class MainGameController : GameController
     {
 
         FirebaseAnalytics.LogEvent("Upgrade", //通过统计
-            new Parameter("UpgradedSong", config.GetLevelDataWitchLevel(Level).SmName));
+            new Parameter("UpgradedSong", config.GetLevelDataWithLevel(Level).SmName));
 
         ResultGameOver = ADVANCEDGAME;
         CreateEvaluateAndBG(ResultGameOver, true);
 
-        FailurePanel.ShowLevelEvaluateData(Level, GetToatalScore(), evaluationStruct.MAXCOMBO);
+        FailurePanel.ShowLevelEvaluateData(Level, GetTotalScore(), evaluationStruct.MAXCOMBO);
 
         SetWeatherAniamtion(6);
         SetUIActive(false);  //关闭ui
@@ -306,7 +306,7 @@ public class MainGameController : GameController
         ResultGameOver = PASSALLGAME;
         CreateEvaluateAndBG(ResultGameOver, true);
 
-        FailurePanel.ShowPassthroughEevaluate(Level, GetToatalScore(), evaluationStruct.MAXCOMBO);
+        FailurePanel.ShowPassthroughEevaluate(Level, GetTotalScore(), evaluationStruct.MAXCOMBO);
 
 
         SetWeatherAniamtion(6);

@@ -52,7 +52,7 @@ public class MenuController : MonoBehaviour,IMusicBeatsListener {
         musicInterface.InitController();
         MenuLevelConfig config = new MenuLevelConfig();
         config.InitConfig();
-        levelData = config.GetLevelDataWitchLevel(1);
+        levelData = config.GetLevelDataWithLevel(1);
         musicInterface.StartPlay(levelData);
         // The black overlay starts fully opaque. CloseBlackAnim turns the fade animator off once
         // the alpha falls below 0.01.

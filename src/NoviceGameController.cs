@@ -28,7 +28,7 @@ public class NoviceGameController : GameController {
     float InitXPostion = 40;
     float m_Index = -1;
     int loopCount = 0;
-    int ToatalLoopCount;
+    int TotalLoopCount;
     public NoviceEvaluateController noviceEvaluateController;
     int CurImaeIndex = 0;
     bool mAutoLoopOn = true;
@@ -50,14 +50,14 @@ public class NoviceGameController : GameController {
 
     /// <summary>
     /// A set counts only when the full UnitCellCount cells of a unit are done with no miss or
-    /// imperfect hit; reaching ToatalLoopCount advances the level and stops looping.
+    /// imperfect hit; reaching TotalLoopCount advances the level and stops looping.
     /// </summary>
     void OnPerfecthit() {
-		if(cellCounts == config.GetLevelDataWitchLevel(Level).UnitCellCount) {
+		if(cellCounts == config.GetLevelDataWithLevel(Level).UnitCellCount) {
 			if(missOrImperfectHitCount == 0) {
 			loopCount++;
-            countstext.text = string.Format((ToatalLoopCount - loopCount) + " more sets");
-            if (loopCount >= ToatalLoopCount)
+            countstext.text = string.Format((TotalLoopCount - loopCount) + " more sets");
+            if (loopCount >= TotalLoopCount)
 				{
 					Level++;
 					mAutoLoopOn = false;
@@ -84,7 +84,7 @@ public class NoviceGameController : GameController {
         // ends.
         if (Level <= config.GetLevelCount())
         {
-            loopCount = config.GetLevelDataWitchLevel(Level).UnitCount;
+            loopCount = config.GetLevelDataWithLevel(Level).UnitCount;
             musicInterface.StopPlay();
             CanbeBackClick = false;
         
@@ -324,7 +324,7 @@ public class NoviceGameController : GameController {
             config = new NoviceLevelConfig();
             config.InitConfig();
         }
-        ToatalLoopCount = config.GetLevelDataWitchLevel(Level).UnitCount;
+        TotalLoopCount = config.GetLevelDataWithLevel(Level).UnitCount;
     }
     #endregion
 
@@ -341,14 +341,14 @@ public class NoviceGameController : GameController {
         if (beatData.BodyType != 0)
         {
             cellCounts++;
-            if(cellCounts > config.GetLevelDataWitchLevel(Level).UnitCellCount)
+            if(cellCounts > config.GetLevelDataWithLevel(Level).UnitCellCount)
             {
                 missOrImperfectHitCount = 0;
                 cellCounts = 1;
             }
         }
-        if ((ToatalLoopCount - loopCount) != 0)
-            countstext.text = string.Format((ToatalLoopCount - loopCount) + " more sets");
+        if ((TotalLoopCount - loopCount) != 0)
+            countstext.text = string.Format((TotalLoopCount - loopCount) + " more sets");
         else
             countstext.text = string.Empty;
     }

@@ -13,7 +13,7 @@ public class GameEvaluationSystemTests
 		var chart = new NoteData();
 		chart.bars.Add(Enumerable.Repeat(new Notes { NotesValue = "201" }, 10).ToList());
 		chart.bars.Add(new List<Notes> { new Notes { NotesValue = "225" }, new Notes { NotesValue = "6" } });
-		Assert.Equal(30 + 60 + 11 + 300, GameEvaluationSystem.GetSongToatalScore(chart));
+		Assert.Equal(30 + 60 + 11 + 300, GameEvaluationSystem.GetSongTotalScore(chart));
 
 		Assert.Equal(new[] { 0, 1, 1, 2, 2, 3 }, new[] { 59, 60, 75, 76, 89, 90 }.Select(GameEvaluationSystem.GetStarLevel));
 

@@ -61,7 +61,7 @@ public class MusicEngineTests : Play
 			{
 				var listener = new Listener { music = music };
 				music.gameController = listener;
-				music.StartPlay(config.GetLevelDataWitchLevel(level));
+				music.StartPlay(config.GetLevelDataWithLevel(level));
 				int bars = music.GetMapcontroller().getCurrentStage().bars.Count;
 				EngineHost.RunSeconds(bars * 4 * music.GetBeatTime());
 				Assert.Contains(listener.heard, h => h.StartsWith("half " + (bars - 1) + ".7="));
