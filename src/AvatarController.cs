@@ -28,11 +28,11 @@ public class AvatarController : MonoBehaviour {
 	[HideInInspector]public bool hit2;
 
 
-	private string playerIdleAniamtorStatename = "xiongmao_daiji";
-	private string playerHitLeftAniamtorStatename = "zuoquan";
-	private string playerHitRightAniamtorStatename = "youquan";
-	private string playerHitLeftAniamtorClipname = "xiongmao_gongji_zuo_xin";
-	private string playerHitRightAniamtorClipname = "xiongmao_gongji_you_xin";
+	private string playerIdleAnimatorStatename = "xiongmao_daiji";
+	private string playerHitLeftAnimatorStatename = "zuoquan";
+	private string playerHitRightAnimatorStatename = "youquan";
+	private string playerHitLeftAnimatorClipname = "xiongmao_gongji_zuo_xin";
+	private string playerHitRightAnimatorClipname = "xiongmao_gongji_you_xin";
 
 
 	void Awake() {
@@ -59,14 +59,14 @@ public class AvatarController : MonoBehaviour {
 				// A punch may be interrupted by idle only after its ResetHitState timer has fired
 				// and its state has passed 70% of its length.
 				if(isHittingStart ||
-				  (HitaniLeft.GetCurrentAnimatorStateInfo (0).IsName (playerHitLeftAniamtorStatename) && HitaniLeft.GetCurrentAnimatorStateInfo (0).normalizedTime < 0.7f)){
+				  (HitaniLeft.GetCurrentAnimatorStateInfo (0).IsName (playerHitLeftAnimatorStatename) && HitaniLeft.GetCurrentAnimatorStateInfo (0).normalizedTime < 0.7f)){
 					return false;
 				}
 			}
 		}else if(currentGameObject == playerHitRight){
 			if(playerHitRight.activeSelf){
 				if(isHittingStart ||
-				(HitaniRight.GetCurrentAnimatorStateInfo(0).IsName(playerHitRightAniamtorStatename) && HitaniRight.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.7f)){
+				(HitaniRight.GetCurrentAnimatorStateInfo(0).IsName(playerHitRightAnimatorStatename) && HitaniRight.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.7f)){
 					return false;
 				}
 			}
@@ -89,7 +89,7 @@ public class AvatarController : MonoBehaviour {
 		
 		SetCurrentObject(playerIdle);
 		Idleani.speed = speed;
-        Idleani.PlayInFixedTime (playerIdleAniamtorStatename, -1, 0.0f);
+        Idleani.PlayInFixedTime (playerIdleAnimatorStatename, -1, 0.0f);
 	}
 
 	// 播放左手push动画。根据是否普通状态做不同切换
@@ -110,8 +110,8 @@ public class AvatarController : MonoBehaviour {
 
         // Replays the punch state from the start if it is already running; otherwise the "hit"
         // trigger moves the Animator into it.
-        if (HitaniLeft.GetCurrentAnimatorStateInfo (0).IsName (playerHitLeftAniamtorStatename)) {
-          HitaniLeft.Play (playerHitLeftAniamtorStatename, 0, 0.0f);
+        if (HitaniLeft.GetCurrentAnimatorStateInfo (0).IsName (playerHitLeftAnimatorStatename)) {
+          HitaniLeft.Play (playerHitLeftAnimatorStatename, 0, 0.0f);
         } else {
           HitaniLeft.SetTrigger ("hit");
         }
@@ -123,7 +123,7 @@ public class AvatarController : MonoBehaviour {
 
 		AnimationClip[] clips =HitaniLeft.runtimeAnimatorController.animationClips;
 		foreach (AnimationClip clip in clips){
-			if (clip.name.Equals(playerHitLeftAniamtorClipname)){			
+			if (clip.name.Equals(playerHitLeftAnimatorClipname)){			
 				// The timer uses leftHitAniaplaySpeed, not the Animator speed argument; at speed 2
 				// a 0.6 s clip clears the hit state after 0.3 s. If no clip has this name,
 				// isHittingStart stays true until another punch.
@@ -146,8 +146,8 @@ public class AvatarController : MonoBehaviour {
 		
         SetCurrentObject(playerHitRight);
         HitaniRight.speed = speed;
-		if (HitaniRight.GetCurrentAnimatorStateInfo(0).IsName(playerHitRightAniamtorStatename)) {
-			HitaniRight.Play(playerHitRightAniamtorStatename,0,0.0f);
+		if (HitaniRight.GetCurrentAnimatorStateInfo(0).IsName(playerHitRightAnimatorStatename)) {
+			HitaniRight.Play(playerHitRightAnimatorStatename,0,0.0f);
 		}
 		else {
             HitaniRight.SetTrigger("hit");
@@ -158,7 +158,7 @@ public class AvatarController : MonoBehaviour {
 			RightHitAniaplaySpeed = 1.0f;
 		}
 		foreach (AnimationClip clip in clips)
-			if (clip.name.Equals(playerHitRightAniamtorClipname)){
+			if (clip.name.Equals(playerHitRightAnimatorClipname)){
 				Invoke("ResetHitState",clip.length / RightHitAniaplaySpeed);
 				break;
 			}

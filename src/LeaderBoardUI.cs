@@ -52,9 +52,9 @@ public class LeaderBoardUI : MonoBehaviour {
     /// A negative normalized y means the content was dragged past its bottom edge. Each such
     /// callback appends the next block of 20.
     /// </summary>
-    void onValueChanged(Vector2 _postion)
+    void onValueChanged(Vector2 _position)
     {
-        if(_postion.y < 0)
+        if(_position.y < 0)
         {
             startIndex += 20;            
             AddItems();
@@ -106,8 +106,8 @@ public class LeaderBoardUI : MonoBehaviour {
         }
         item.transform.Find("Image").gameObject.SetActive(true);
         // The sprite covers the whole texture and is centred on its pivot.
-        var rent = new Rect(0, 0, user.image.width, user.image.height);
-        item.transform.Find("Image").gameObject.GetComponent<Image>().sprite = Sprite.Create(user.image, rent, new Vector2(0.5f, 0.5f));
+        var rect = new Rect(0, 0, user.image.width, user.image.height);
+        item.transform.Find("Image").gameObject.GetComponent<Image>().sprite = Sprite.Create(user.image, rect, new Vector2(0.5f, 0.5f));
     }
     /// <summary>
     /// Returns the first profile whose id matches, or null if none does.

@@ -51,7 +51,7 @@ public class LoseUIController : MonoBehaviour {
     void OnEnable() {
     }
     //3死亡评价展示
-    public void ShowDiedEvaluateData(int _Leve, int _score, int _combo) {
+    public void ShowDiedEvaluateData(int _Level, int _score, int _combo) {
         ShowEvaluateUI(1);
         UpdateScore(_score);
         UpdateCombo(_combo);
@@ -59,11 +59,11 @@ public class LoseUIController : MonoBehaviour {
         // Levels 1 and below use sprite 0, levels 2 and 3 have their own, and 4 and above share
         // sprite 3. DiedEvaluateSprite needs five entries because index 4 is the new-record
         // picture.
-        if (_Leve <= 1) {
+        if (_Level <= 1) {
             failAppraiseImage.sprite = DiedEvaluateSprite[0];
-        } else if (_Leve == 2) {
+        } else if (_Level == 2) {
             failAppraiseImage.sprite = DiedEvaluateSprite[1];
-        } else if (_Leve == 3) {
+        } else if (_Level == 3) {
             failAppraiseImage.sprite = DiedEvaluateSprite[2];
         } else {
             failAppraiseImage.sprite = DiedEvaluateSprite[3];
@@ -103,24 +103,24 @@ public class LoseUIController : MonoBehaviour {
         }
     }
     //通关评价展示
-    public void ShowLevelEvaluateData(int _Leve, int _score, int _combo) {
+    public void ShowLevelEvaluateData(int _Level, int _score, int _combo) {
         ShowEvaluateUI(2);
         UpdateScore(_score);
         UpdateCombo(_combo);
-        // Starts loading the song for level _Leve while the result is shown. The tap-to-continue
+        // Starts loading the song for level _Level while the result is shown. The tap-to-continue
         // switch waits for it through AssetLoadComplete.
-        gameController.LoadSingleAsset(gameController.config.GetLevelDataWithLevel(_Leve).SongName, AssetLoadComplete);
+        gameController.LoadSingleAsset(gameController.config.GetLevelDataWithLevel(_Level).SongName, AssetLoadComplete);
         //根据等级设置图片
-        if (_Leve <= 1) {
-        } else if (_Leve == 2) {
+        if (_Level <= 1) {
+        } else if (_Level == 2) {
             SuccessAppraiseImage.sprite = LevelEvaluateDataSprite[0];
-        } else if (_Leve == 3) {
+        } else if (_Level == 3) {
             SuccessAppraiseImage.sprite = LevelEvaluateDataSprite[1];
-        } else if (_Leve == 4) {
+        } else if (_Level == 4) {
             SuccessAppraiseImage.sprite = LevelEvaluateDataSprite[2];
-        } else if (_Leve == 5) {
+        } else if (_Level == 5) {
             SuccessAppraiseImage.sprite = LevelEvaluateDataSprite[3];
-        } else if (_Leve == 6) {
+        } else if (_Level == 6) {
             SuccessAppraiseImage.sprite = LevelEvaluateDataSprite[4];
         } else {
             SuccessAppraiseImage.sprite = LevelEvaluateDataSprite[5];
@@ -128,7 +128,7 @@ public class LoseUIController : MonoBehaviour {
     }
 
     //阴阳边过关展示
-    public void ShowPassthroughEevaluate(int _Leve, int _score, int _combo) {
+    public void ShowPassthroughEevaluate(int _Level, int _score, int _combo) {
         ShowEvaluateUI(3);
         SuccessAppraiseImage.sprite = PassthroughEevaluateSprite;
         UpdateScore(_score);
@@ -281,13 +281,13 @@ public class LoseUIController : MonoBehaviour {
     /// and the remaining images are hidden. Digits beyond Scores.Length are dropped.
     /// </summary>
     void UpdateScore(int Scoretext = 0) {
-        string sTime = Scoretext.ToString();
+        string digits = Scoretext.ToString();
 
         for (int i = 0; i < Scores.Length; i++) {
 
-            if (i < sTime.Length) {
+            if (i < digits.Length) {
                 Scores[i].gameObject.SetActive(true);
-                string s = sTime.Substring(i, 1);
+                string s = digits.Substring(i, 1);
                 Scores[i].sprite = uIController.numberSprite[int.Parse(s)];
             } else {
                 Scores[i].gameObject.SetActive(false);
@@ -301,13 +301,13 @@ public class LoseUIController : MonoBehaviour {
         if (Combotext <= 0) {
             Combotext = 0;
         }
-        string sTime = Combotext.ToString();
+        string digits = Combotext.ToString();
 
         for (int i = 0; i < Combos.Length; i++) {
 
-            if (i < sTime.Length) {
+            if (i < digits.Length) {
                 Combos[i].gameObject.SetActive(true);
-                string s = sTime.Substring(i, 1);
+                string s = digits.Substring(i, 1);
                 Combos[i].sprite = uIController.numberSprite[int.Parse(s)];
             } else {
                 Combos[i].gameObject.SetActive(false);

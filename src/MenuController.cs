@@ -14,11 +14,11 @@ public class MenuController : MonoBehaviour,IMusicBeatsListener {
     /// <summary>
     /// Must match a scene name in the build settings.
     /// </summary>
-    private const string ScenceName = "Game_Novice";
+    private const string SceneName = "Game_Novice";
     public Animator anim;
 
     public GameObject kaichangwenzifprefab;
-    Animator TextAimator;
+    Animator TextAnimator;
     public Image black;
     public GameObject LeaderBoard;
     public GameObject Setting;
@@ -35,7 +35,7 @@ public class MenuController : MonoBehaviour,IMusicBeatsListener {
         // The spawned title text needs an EventTrigger in its children. A PointerClick entry is
         // added so a tap calls BeginGame.
         var g = Instantiate(kaichangwenzifprefab, new Vector3(-1f, -2.7f, 0), Quaternion.identity);
-        TextAimator = g.GetComponent<Animator>();
+        TextAnimator = g.GetComponent<Animator>();
         var eventtrigger = g.GetComponentInChildren<UnityEngine.EventSystems.EventTrigger>();
         var ent = new UnityEngine.EventSystems.EventTrigger.Entry();
         ent.eventID = UnityEngine.EventSystems.EventTriggerType.PointerClick;
@@ -132,7 +132,7 @@ public class MenuController : MonoBehaviour,IMusicBeatsListener {
         yield return new WaitUntil(()=> black.color.a > 0.99f);
         musicInterface.GetMapcontroller().SetLoop(false);
         musicInterface.GetMapcontroller().MusicStop();
-        SceneManager.LoadScene(ScenceName);
+        SceneManager.LoadScene(SceneName);
     }
     public void ShowComment()
     {
@@ -153,7 +153,7 @@ public class MenuController : MonoBehaviour,IMusicBeatsListener {
     public void OnBeat(int wavIndex, int beatIndex, int value, int nextBeatIndex, int nextBeatValue)
     {
         Idleani.PlayInFixedTime("xiongmao_daiji", -1, 0);
-        TextAimator.PlayInFixedTime("kaichang_wenzi", -1, 0);
+        TextAnimator.PlayInFixedTime("kaichang_wenzi", -1, 0);
         
     }
 

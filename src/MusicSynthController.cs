@@ -19,7 +19,7 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
     public IMusicBeatsListener gameController;
     List<Notes> List_CurWave = null;//当前小节集合拍点集合
     float Fl_WavePastBtTime = 0;
-    private double Fl_TemTime;
+    private double Fl_NextHalfBeatTime;
     bool IsPlayLastWav = false;
     private double WaveHaveBeatCount = 4;//每小节拍数
 
@@ -92,7 +92,7 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
         HalfBeatIndex = 0;
 
         SongPlayTime = 0;//当前节拍器粗略运行时间
-        Fl_TemTime = 0;
+        Fl_NextHalfBeatTime = 0;
         Fl_WavePastBtTime = mapController.getCurrentOffset();
 
         IsPlayLastWav = false;
@@ -108,9 +108,9 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
     void Update()
     {
         // This fires when the song clock passes the bar start (SongPlayTime) plus the next
-        // half-beat's offset (Fl_TemTime). Only one half-beat is handled per frame, so a long
-        // frame delays later half-beats rather than skipping them.
-        if ((GetCurrentPlayTime() > 0) && (GetCurrentPlayTime() >= SongPlayTime + Fl_TemTime))
+        // half-beat's offset (Fl_NextHalfBeatTime). Only one half-beat is handled per frame, so a
+        // long frame delays later half-beats rather than skipping them.
+        if ((GetCurrentPlayTime() > 0) && (GetCurrentPlayTime() >= SongPlayTime + Fl_NextHalfBeatTime))
         {
             //播放中
             if (null != thisStage.bars && MusicWaveIndex < thisStage.bars.Count)
@@ -135,12 +135,12 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
 
                     if (MusicWaveIndex >= thisStage.bars.Count)
                     {
-                        Debug.Log($"Int_WaveMark >= thisStage.bars.Count{MusicWaveIndex}     {thisStage.bars.Count}");
+                        Debug.Log($"MusicWaveIndex >= thisStage.bars.Count{MusicWaveIndex}     {thisStage.bars.Count}");
                         return;
                     }
                     else
                     {
-                        Debug.Log($"Int_WaveMark < thisStage.bars.Count{MusicWaveIndex}     {thisStage.bars.Count}");
+                        Debug.Log($"MusicWaveIndex < thisStage.bars.Count{MusicWaveIndex}     {thisStage.bars.Count}");
                     }
                 }
 
@@ -165,7 +165,7 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
                 HalfBeatIndex++;
                 // Offset of the next half-beat from the bar start, e.g. 0.5 s per beat and
                 // HalfBeatIndex 3 gives 0.75 s.
-                Fl_TemTime = mapController.GetOneBeatTime()/2.0f* HalfBeatIndex; 
+                Fl_NextHalfBeatTime = mapController.GetOneBeatTime()/2.0f* HalfBeatIndex; 
             }
         }
         // The end is reported once, because MusicPlayEnd clears IsPlayLastWav.
@@ -342,7 +342,7 @@ public class MusicSynthController : MonoBehaviour,IMusicInterface
         // The bar start clock is clamped at 0.
         SongPlayTime = (SongPlayTime - toTime) > 0 ? (SongPlayTime - toTime) : 0;
         // Recompute the next half-beat offset for the kept HalfBeatIndex.
-        Fl_TemTime = HalfBeatIndex * (GetBeatTime()) / 2;
+        Fl_NextHalfBeatTime = HalfBeatIndex * (GetBeatTime()) / 2;
        
 
     }

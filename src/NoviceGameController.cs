@@ -25,12 +25,12 @@ public class NoviceGameController : GameController {
     public Sprite CryFacesprite;
     public Sprite NormalFacesprite;
     float WaveWidth = 560;
-    float InitXPostion = 40;
+    float InitXPosition = 40;
     float m_Index = -1;
     int loopCount = 0;
     int TotalLoopCount;
     public NoviceEvaluateController noviceEvaluateController;
-    int CurImaeIndex = 0;
+    int CurImageIndex = 0;
     bool mAutoLoopOn = true;
     List<BeatData> beatDatas = new List<BeatData>();
     // Use this for initialization
@@ -95,7 +95,7 @@ public class NoviceGameController : GameController {
             RefreshLevelText();
             loopCount = 0;
             //add 一个重置节拍标识的地方
-            CurImaeIndex = 0;
+            CurImageIndex = 0;
             //清除剩余的元素
             ClearNoteList();
         }
@@ -144,10 +144,10 @@ public class NoviceGameController : GameController {
         // Only even half-beats are whole beats; the marker index wraps over the 8 markers.
         if (beatIndex % 2 == 0)
         {
-            imageEffect.EnlargeEffectFunc(CurImaeIndex);
+            imageEffect.EnlargeEffectFunc(CurImageIndex);
             noviceEvaluateController.ControllerLighting();
-            CurImaeIndex++;
-            CurImaeIndex = CurImaeIndex % 8;
+            CurImageIndex++;
+            CurImageIndex = CurImageIndex % 8;
             if (Islongtaping(wavIndex, beatIndex))
             {
                 CreateSmileOnPerfectHit(wavIndex, LongTapbeatIndex);
@@ -291,15 +291,15 @@ public class NoviceGameController : GameController {
             Vector3 pos = Firstchide.anchoredPosition3D;
             float Xpos;
             // The first half of the wave, up to 0.4375, goes on the top row; the rest is shifted
-            // by 0.5 and placed on the bottom row, both starting at InitXPostion.
+            // by 0.5 and placed on the bottom row, both starting at InitXPosition.
             if (rate <= 0.4375f)
             {
-                Xpos = rate / 0.5f * WaveWidth + InitXPostion;
+                Xpos = rate / 0.5f * WaveWidth + InitXPosition;
                 pos = new Vector3(Xpos, Firstchide.anchoredPosition3D.y, Firstchide.anchoredPosition3D.z);
             }
             else
             {
-                Xpos = (rate - 0.5f) / 0.5f * WaveWidth + InitXPostion;
+                Xpos = (rate - 0.5f) / 0.5f * WaveWidth + InitXPosition;
                 pos = new Vector3(Xpos, Thefifthchide.anchoredPosition3D.y, Thefifthchide.anchoredPosition3D.z);
             }
 

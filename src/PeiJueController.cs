@@ -7,17 +7,17 @@ public class PeiJueController : MonoBehaviour
 {
     public GameObject NormalDog, XiuJiRouDog, DuoShanDog;
 
-    private Animator normalDogAnimator, XiuJiRouDogAnimator, DuoShanDogAniamtor;
+    private Animator normalDogAnimator, XiuJiRouDogAnimator, DuoShanDogAnimator;
     private GameObject currentGameObject;
 
     private string XiuJiRouDogAnimatorName = "peijue_gou01";
-    private string DuoShanDogAniamtorName = "peijue_gou02";
+    private string DuoShanDogAnimatorName = "peijue_gou02";
 
     void Awake()
     {
         normalDogAnimator = NormalDog.GetComponent<Animator>();
         XiuJiRouDogAnimator = XiuJiRouDog.GetComponent<Animator>();
-        DuoShanDogAniamtor = DuoShanDog.GetComponent<Animator>();
+        DuoShanDogAnimator = DuoShanDog.GetComponent<Animator>();
         currentGameObject = NormalDog;
     }
 
@@ -40,7 +40,7 @@ public class PeiJueController : MonoBehaviour
     public void SetDogDuoShandAniamtion()
     {
         SetCurrentObject(DuoShanDog);
-        DuoShanDogAniamtor.SetTrigger("Hit");
+        DuoShanDogAnimator.SetTrigger("Hit");
     }
 
     /// <summary>
@@ -61,9 +61,9 @@ public class PeiJueController : MonoBehaviour
         }
         else if (currentGameObject == DuoShanDog && DuoShanDog.activeSelf)
         {
-            if (DuoShanDogAniamtor.GetCurrentAnimatorStateInfo(0).IsName(DuoShanDogAniamtorName))
+            if (DuoShanDogAnimator.GetCurrentAnimatorStateInfo(0).IsName(DuoShanDogAnimatorName))
             {
-                if (DuoShanDogAniamtor.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.7f)
+                if (DuoShanDogAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime < 0.7f)
                 {
                     return false;
                 }

@@ -12,8 +12,8 @@ public class SettingConfig {
         {
             return true;
         }
-        int  vigrate = PlayerPrefs.GetInt("Vibrate");
-        if(vigrate == 1)
+        int  vibrate = PlayerPrefs.GetInt("Vibrate");
+        if(vibrate == 1)
         {
             return true;
         }

@@ -50,13 +50,13 @@ public class UIController : MonoBehaviour {
     public void UpdateScore(int Scoretext = 0) {
         // Same digit scheme as the result panel. The value must be non-negative, and numberSprite
         // is indexed by digit 0–9.
-        string sTime = Scoretext.ToString();
+        string digits = Scoretext.ToString();
 
         for (int i = 0; i < ScoreImage.Length; i++) {
 
-            if (i < sTime.Length) {
+            if (i < digits.Length) {
                 ScoreImage[i].gameObject.SetActive(true);
-                string s = sTime.Substring(i, 1);
+                string s = digits.Substring(i, 1);
                 ScoreImage[i].sprite = numberSprite[int.Parse(s)];
             } else {
                 ScoreImage[i].gameObject.SetActive(false);
@@ -65,13 +65,13 @@ public class UIController : MonoBehaviour {
     }
 
     public void UpdateCombo(int Combotext = 0) {
-        string sTime = Combotext.ToString();
+        string digits = Combotext.ToString();
 
         for (int i = 0; i < ComboImage.Length; i++) {
 
-            if (i < sTime.Length) {
+            if (i < digits.Length) {
                 ComboImage[i].gameObject.SetActive(true);
-                string s = sTime.Substring(i, 1);
+                string s = digits.Substring(i, 1);
                 ComboImage[i].sprite = numberSprite[int.Parse(s)];
             } else {
                 ComboImage[i].gameObject.SetActive(false);
@@ -80,13 +80,13 @@ public class UIController : MonoBehaviour {
     }
 
     public void UpdateLevel(int leveltext = 1) {
-        string sTime = leveltext.ToString();
+        string digits = leveltext.ToString();
 
         for (int i = 0; i < levelImage.Length; i++) {
 
-            if (i < sTime.Length) {
+            if (i < digits.Length) {
                 levelImage[i].gameObject.SetActive(true);
-                string s = sTime.Substring(i, 1);
+                string s = digits.Substring(i, 1);
                 levelImage[i].sprite = numberSprite[int.Parse(s)];
             } else {
                 levelImage[i].gameObject.SetActive(false);

@@ -6,7 +6,7 @@ using UnityEngine;
 public class YuParticle : MonoBehaviour {
     public GameObject ParticleSystemObj;
     ParticleSystem YuParticleSystem;
-    ParticleSystemRenderer pivot;
+    ParticleSystemRenderer particleRenderer;
     ParticleSystem.EmissionModule emission;
     ParticleSystem.ForceOverLifetimeModule forceOverLifetime;
     ParticleSystem.MainModule _mainstart;
@@ -17,10 +17,10 @@ public class YuParticle : MonoBehaviour {
     float height;
     float speed;
 
-    float _SetTextureOffset = -100;
+    float _TextureOffset = -100;
     void Awake() {
         YuParticleSystem = ParticleSystemObj.GetComponent<ParticleSystem>();
-        pivot = ParticleSystemObj.GetComponent<ParticleSystemRenderer>();
+        particleRenderer = ParticleSystemObj.GetComponent<ParticleSystemRenderer>();
         // Module handles write through to the particle system, so caching them once in Awake is
         // enough for SetYuParticle.
         emission = YuParticleSystem.emission;
@@ -31,11 +31,11 @@ public class YuParticle : MonoBehaviour {
     void Update() {
         // The offset scrolls at speed units per second from -100 and wraps back to -100 on
         // reaching 100.
-        _SetTextureOffset += Time.deltaTime * speed;
-        if (_SetTextureOffset >= 100) {
-            _SetTextureOffset = -100;
+        _TextureOffset += Time.deltaTime * speed;
+        if (_TextureOffset >= 100) {
+            _TextureOffset = -100;
         }
-        mesh.material.SetTextureOffset("_MainTex", new Vector2(_SetTextureOffset, 0));
+        mesh.material.SetTextureOffset("_MainTex", new Vector2(_TextureOffset, 0));
     }
 
 
@@ -80,7 +80,7 @@ public class YuParticle : MonoBehaviour {
         // Converts degrees to radians (0.01745329 ≈ π/180); for example, 15 becomes about 0.26.
         _mainstart.startRotation = (0.01745329f) * _startRotation;
         _mainstart.startSpeed = _startmainSpeed;
-        pivot.pivot = _pivot;
+        particleRenderer.pivot = _pivot;
         velocity.x = _velocity.x;
         velocity.y = _velocity.y;
         velocity.z = _velocity.z;
