@@ -38,10 +38,10 @@ public class ImageEffect : MonoBehaviour
 
     }
     /// <summary>
-    /// offese is not read here; _state picks the sprite, and a state outside the four cases keeps
+    /// offset is not read here; _state picks the sprite, and a state outside the four cases keeps
     /// the current sprite while still flagging the marker.
     /// </summary>
-    public void SetNoviceColor(int j, bool _b, int offese, int _state)
+    public void SetNoviceColor(int j, bool _b, int offset, int _state)
     {
         if (_b)
         {
