@@ -56,7 +56,7 @@ public class NoviceGameController : GameController {
 		if(cellCounts == config.GetLevelDataWithLevel(Level).UnitCellCount) {
 			if(missOrImperfectHitCount == 0) {
 			loopCount++;
-            countstext.text = string.Format((TotalLoopCount - loopCount) + " more sets");
+            countstext.text = (TotalLoopCount - loopCount) + " more sets";
             if (loopCount >= TotalLoopCount)
 				{
 					Level++;
@@ -75,7 +75,7 @@ public class NoviceGameController : GameController {
         yield return new WaitForSeconds(1f);
         noviceEvaluateController.ShowNextLevelGuide();
         imageEffect.setspritenormal();
-        countstext.text = string.Format("");
+        countstext.text = "";
     }
 
     public void LoadNextLevelData()
@@ -348,7 +348,7 @@ public class NoviceGameController : GameController {
             }
         }
         if ((TotalLoopCount - loopCount) != 0)
-            countstext.text = string.Format((TotalLoopCount - loopCount) + " more sets");
+            countstext.text = (TotalLoopCount - loopCount) + " more sets";
         else
             countstext.text = string.Empty;
     }
